@@ -1,0 +1,16 @@
+/*
+ * Composite marker for animations, serialized under the Animation XML type name.
+ */
+using System.Xml.Serialization;
+
+namespace Ixdario.Business
+{
+	[XmlType("Animation")]
+	public class Animation : Composite
+	{
+		public Animation()
+			: base(ObjectType.Animation)
+		{
+		}
+	}
+}

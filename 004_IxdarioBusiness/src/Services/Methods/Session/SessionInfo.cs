@@ -1,0 +1,7 @@
+namespace Ixdario.Business.Services.Methods.Session
+{
+	public class SessionInfo
+	{
+		public string SessionId;
+	}
+}

@@ -1,0 +1,6 @@
+using Ixdario.Windows.Forms;
+using Ixdario.Business;
+
+namespace Ixdario.Modules.ShellSystemTray
+{
+}
