@@ -210,12 +210,12 @@ namespace Ixdario.Business
 
         public void CopyTo(Type type, Composite[] array, int arrayIndex)
         {
-            for (int i = Count, j = 0; j < i; j++)
+            for (int i = Count, j = 0, k = arrayIndex; j < i; j++)
             {
                 Composite item = this[j];
 
                 if (type == null || item.GetType() == type)
-                    array[arrayIndex + j] = item;
+                    array[k++] = item;
             }
         }
 

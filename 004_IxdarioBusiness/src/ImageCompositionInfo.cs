@@ -4,7 +4,7 @@
 using System.Xml.Serialization;
 using Ixdario.Business.ImageComposition;
 
-namespace Ixdario.Business
+namespace Ixdario.Business.ImageComposition
 {
   public class ImageCompositionInfo : Composite
   {

@@ -13,6 +13,8 @@ namespace Ixdario.Business
     Ixdario = 0x00,
     WindowsLiveMessenger = 0x01,
     YahooMessenger = 0x02,
+    MSN = WindowsLiveMessenger,
+    Yahoo = YahooMessenger,
     GoogleTalk = 0x04,
     AIM = 0x08,
     MasterEmail = 0x10,

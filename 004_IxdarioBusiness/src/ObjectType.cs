@@ -10,6 +10,7 @@ namespace Ixdario.Business
   public enum ObjectType
   {
     Unknown = 0x00,
+    Undefined = Unknown,
     Member = 0x01,
     Asset = 0x02,
     Set = 0x04,

@@ -7,6 +7,7 @@ namespace Ixdario.Business
   {
     OwnerOnly = 0,
     Everyone = 1,
+    Any = Everyone,
     OnlyMyBuddies = 2
   }
 }

@@ -7,6 +7,8 @@ namespace Ixdario.Business
   {
     Data = 1,
     Preview = 2,
+    Flat = Preview,
+    Original = Data,
     ObjectData = 3,
   }
 }

@@ -50,6 +50,9 @@ namespace Ixdario.Business.Services.Methods
 	[XmlInclude(typeof(GetChildrenObjectMethod))]
 	[XmlInclude(typeof(GetChildrenCountObjectMethod))]
 	[XmlInclude(typeof(GroupIdentitiesMethod))]
+	[XmlInclude(typeof(DeleteObjectMethod))]
+	[XmlInclude(typeof(SearchCountObjectMethod))]
+	[XmlInclude(typeof(WriteFlushObjectRawMethod))]
 	public abstract class ServiceMethod
 	{
 		public object Invoke(IServiceProxy proxy)

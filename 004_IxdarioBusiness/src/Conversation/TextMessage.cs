@@ -1,0 +1,33 @@
+/*
+ * A plain text message of a conversation; its body travels as a CDATA section.
+ */
+using System;
+using System.Xml.Serialization;
+
+namespace Ixdario.Business.Conversation
+{
+	[Serializable]
+	[XmlType("TextMessage")]
+	public class TextMessage : ConversationEventItem
+	{
+		private Body body;
+
+		[XmlIgnore]
+		public Body Body
+		{
+			get { return body; }
+		}
+
+		[XmlElement("Body")]
+		public CDATA Text
+		{
+			get { return body.cText; }
+			set { body.cText = value; }
+		}
+
+		public TextMessage() : base()
+		{
+			body = new Body();
+		}
+	}
+}
