@@ -253,6 +253,11 @@ namespace Ixdario.Windows
         /// Get the size used to draw the image represented by the mapping defined by the specified index.
         /// </summary>
         /// <param name="index">The index of the split to get the size from.</param>
+        public Size GetSize()
+        {
+            return GetSize(0);
+        }
+
         public Size GetSize(int index)
         {
             if (index < 0 || index >= itemsArray.Count) return Size.Empty;

@@ -423,7 +423,6 @@ namespace Ixdario.Windows.Forms
 
             ResetBorderPen();
             ResetEmptyImage();
-            ResetItemTemplate();
 
 			InitializeCanvas();
 			InitializeBounds();

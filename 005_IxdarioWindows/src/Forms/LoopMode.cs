@@ -1,5 +1,5 @@
 /*
- * Loop choices None, Loop and UTurn; None is the zero default.
+ * Loop choices None, Loop, UTurn and Single (play once, then stop); None is the zero default.
  */
 namespace Ixdario.Windows.Forms
 {
@@ -8,5 +8,6 @@ namespace Ixdario.Windows.Forms
         None,
         Loop,
         UTurn,
+        Single,
     }
 }

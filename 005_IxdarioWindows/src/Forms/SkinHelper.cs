@@ -56,7 +56,16 @@ namespace Ixdario.Windows.Forms
         None = 0,
         Sizeable = 1,
         Moveable = 2,
-        Closeable = 4
+        Closeable = 4,
+        Closable = Closeable,
+        CloseEnabled = Closeable,
+        Minimizable = 8
+    }
+
+    /// <summary>The places of a form's icon, as ExtendedForm.IconAlignment holds them.</summary>
+    public static class FormIconAlignment
+    {
+        public const System.Windows.Forms.HorizontalAlignment TopLeft = System.Windows.Forms.HorizontalAlignment.Left;
     }
 
     public enum AddonWindowLocation

@@ -1,0 +1,24 @@
+/*
+ * Holds the member that the service answered for this installation.
+ */
+using Ixdario.Business;
+
+namespace Ixdario.Workflow
+{
+    public partial class MemberController
+    {
+        private static readonly MemberController instance = new MemberController();
+        private Member member;
+
+        public static MemberController Instance
+        {
+            get { return instance; }
+        }
+
+        public Member Member
+        {
+            get { return member; }
+            internal set { member = value; }
+        }
+    }
+}
