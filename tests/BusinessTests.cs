@@ -91,6 +91,7 @@ namespace Ixdario.Tests
 			root.Children.AddRange(new Composite[] { a, e });
 
 			Assert.Equal(new Composite[] { e }, root.Children[typeof(Emoticon)].ToArray());
+			Assert.Equal(new Composite[] { a, e }, root.Children[(Type)null].ToArray());
 			Assert.Equal(new Composite[] { a, e }, root.Children[ObjectType.Asset | ObjectType.Emoticon].ToArray());
 			Assert.Equal(new Composite[] { a }, root.Children.Filter("PlaceHolder", "Default").ToArray());
 			RelationInfo both = new RelationInfo();

@@ -3,7 +3,10 @@ using System.Net.Sockets;
 
 namespace Ixdario.Tests
 {
-	/// <summary>The stand-in service, started once for the test run on a free port of 127.0.0.1.</summary>
+	/// <summary>
+	/// The stand-in service, started once for the test run on a free port of 127.0.0.1, with the
+	/// ServiceUrl setting pointed at it.
+	/// </summary>
 	public static class StandInServer
 	{
 		public static readonly string Url;
@@ -16,6 +19,7 @@ namespace Ixdario.Tests
 			probe.Stop();
 			Ixdario.Business.Server.Program.Start(port);
 			Url = string.Format("http://127.0.0.1:{0}/", port);
+			Ixdario.Windows.Properties.Settings.Default["ServiceUrl"] = Url;
 		}
 	}
 }

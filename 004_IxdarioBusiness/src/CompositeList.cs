@@ -66,7 +66,7 @@ namespace Ixdario.Business
                 {
                     var result = this[counter];
 
-                    if (result.GetType() == type)
+                    if (type == null || result.GetType() == type)
                         yield return result;
                 }
             }

@@ -34,15 +34,12 @@ namespace Ixdario.Windows.Properties {
             }
         }
         
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("http://www.vendor.example/service.asmx")]
         public string ServiceUrl {
             get {
                 return ((string)(this["ServiceUrl"]));
-            }
-            set {
-                this["ServiceUrl"] = value;
             }
         }
         
