@@ -113,6 +113,12 @@ namespace Ixdario.Tests
 			Assert.Equal("setup.exe", RegistrySettings.RunOnce);
 			Assert.False(RegistrySettings.AutoUpdating);
 			Assert.Equal(Guid.Empty, RegistrySettings.AppInstanceUid);
+
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Ixdario"))
+			{
+				key.DeleteValue("BagKey");
+				key.DeleteValue("CurrentLcid");
+			}
 		}
 
 		[Fact]

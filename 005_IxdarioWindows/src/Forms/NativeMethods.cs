@@ -150,7 +150,7 @@ namespace Ixdario.Windows.Forms
         const int SC_CLOSE = 0xF060;
         const int SW_HIDE = 0;
 
-        // The GDI objects made here, by handle: regions and solid-brush colours.
+        // The GDI objects made here, by handle: regions (as their type) and solid-brush colours.
         static readonly Dictionary<IntPtr, object> gdiObjects = new Dictionary<IntPtr, object>();
         static int nextBrush;
 
@@ -227,11 +227,13 @@ namespace Ixdario.Windows.Forms
                 path.AddArc(x2 - w, y2 - h, w, h, 0, 90);
                 path.AddArc(x1, y2 - h, w, h, 90, 90);
                 path.CloseFigure();
-                Region region = new Region(path);
-                IntPtr handle = region.GetHrgn(graphics);
-                lock (gdiObjects)
-                    gdiObjects[handle] = region;
-                return handle;
+                using (Region region = new Region(path))
+                {
+                    IntPtr handle = region.GetHrgn(graphics);
+                    lock (gdiObjects)
+                        gdiObjects[handle] = typeof(Region);
+                    return handle;
+                }
             }
         }
 
@@ -259,8 +261,10 @@ namespace Ixdario.Windows.Forms
                     return false;
                 gdiObjects.Remove(hObject);
             }
-            if (o is IDisposable)
-                ((IDisposable)o).Dispose();
+            // A region handle is a copy that the Region that made it no longer owns.
+            if (o == (object)typeof(Region))
+                using (Region region = new Region())
+                    region.ReleaseHrgn(hObject);
             return true;
         }
 

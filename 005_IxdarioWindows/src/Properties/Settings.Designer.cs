@@ -45,6 +45,15 @@ namespace Ixdario.Windows.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Ixdario.ExternalApi.Wlm.MessengerClass, Ixdario.ExternalApi.Wlm")]
+        public string MessengerType {
+            get {
+                return ((string)(this["MessengerType"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
         public bool CheckUpdate {
             get {

@@ -1,5 +1,5 @@
 /*
- * Holds the member that the service answered for this installation.
+ * Holds the member that the service answered for this installation, and its identities.
  */
 using Ixdario.Business;
 
@@ -19,6 +19,12 @@ namespace Ixdario.Workflow
         {
             get { return member; }
             internal set { member = value; }
+        }
+
+        /// <summary>The identities of the member, on every network.</summary>
+        public IdentityList LivingIdentities
+        {
+            get { return member == null ? new IdentityList() : member.Identities; }
         }
     }
 }
