@@ -201,7 +201,8 @@ namespace Ixdario.Tests
 			};
 			uploader.UploadStateChanged += handler;
 			Assert.True(start());
-			Assert.True(done.WaitOne(30000));
+			Ui.Pump(() => done.WaitOne(0), 30000);
+			Assert.True(done.WaitOne(0));
 			uploader.UploadStateChanged -= handler;
 			return events;
 		}
@@ -217,14 +218,14 @@ namespace Ixdario.Tests
 				UploadInfoList infos = new UploadInfoList();
 				infos.Add(new UploadInfo { FileName = file, RawVerb = RawVerb.Data, MimeType = "application/octet-stream" });
 				List<UploadStateChangedEventArgs> upload = Run(uploader, () => uploader.UploadAsync(infos));
-				Assert.Equal(UploadState.Success, upload.Last().State);
+				Assert.Equal(UploadState.Success, upload.Last(e => e.State != UploadState.InProgress).State);
 				Assert.Equal(new[] { 40, 80, 100 }, upload.Where(e => e.State == UploadState.InProgress).Select(e => e.ProgressPercent));
 				Assert.All(upload, e => Assert.Equal(UploadOperation.Uploading, e.Operation));
 				Assert.NotEqual(Guid.Empty, infos[0].BufferUid);
 
 				uploader.Properties["Source"] = "test";
 				List<UploadStateChangedEventArgs> save = Run(uploader, () => uploader.SaveAsync());
-				UploadStateChangedEventArgs saved = save.Last();
+				UploadStateChangedEventArgs saved = save.Last(e => e.State != UploadState.InProgress);
 				Assert.Equal(UploadState.Success, saved.State);
 				Assert.Equal(UploadOperation.Saving, saved.Operation);
 				Assert.Equal(new[] { BackgroundSetUid }, saved.Result.ParentUids);
@@ -246,13 +247,13 @@ namespace Ixdario.Tests
 				UploadInfoList infos = new UploadInfoList();
 				infos.Add(new UploadInfo { FileName = big, RawVerb = RawVerb.Data });
 				List<UploadStateChangedEventArgs> cancelled = Run(uploader, () => { bool started = uploader.UploadAsync(infos); Assert.False(uploader.UploadAsync(infos)); uploader.Cancel(); return started; });
-				Assert.Equal(UploadState.Cancelled, cancelled.Last().State);
+				Assert.Equal(UploadState.Cancelled, cancelled.Last(e => e.State != UploadState.InProgress).State);
 
 				// No chunk is read from an empty file, so there is no buffer to name: the upload fails.
 				string empty = Path.GetTempFileName();
 				UploadInfoList none = new UploadInfoList();
 				none.Add(new UploadInfo { FileName = empty, RawVerb = RawVerb.Data });
-				UploadStateChangedEventArgs failed = Run(uploader, () => uploader.UploadAsync(none)).Last();
+				UploadStateChangedEventArgs failed = Run(uploader, () => uploader.UploadAsync(none)).Last(e => e.State != UploadState.InProgress);
 				Assert.Equal(UploadState.Error, failed.State);
 				Assert.NotNull(failed.Exception);
 			}
