@@ -205,7 +205,8 @@ namespace Ixdario.Tools.FlvEncoder {
             if (beginMs < 0)
                 throw new ArgumentException("Begin's Time can not be < 0 : " + beginMs, "beginMs");
 
-            if (beginMs >= endMs)
+            // An end of 0 or less (the default -1) takes the preview from the middle of the whole video.
+            if (endMs > 0 && beginMs >= endMs)
                 throw new ArgumentException("End's Time can not be < at Begin's Time : " + endMs, "endMs");
 
             return true;
