@@ -77,6 +77,35 @@ namespace Ixdario.Tests
 		}
 
 		[Fact]
+		public void ScrollbarCanvaScrollsTheContentWithinItsBounds()
+		{
+			using (Control owner = new Control { Size = new Size(100, 100) })
+			{
+				ScrollbarCanva bar = new ScrollbarCanva { Owner = owner };
+				bar.ImageMap = ImageMapSerializer.Deserialize(Ixdario.Windows.Properties.Resources.ScrollbarRegion_ImageMapDefinition, typeof(ImageMap).Assembly);
+				bar.Bounds = new Rectangle(84, 0, 16, 100);
+				bar.DisplayBounds = new Rectangle(0, 0, 84, 100);
+				bar.ContentBounds = new Rectangle(0, 0, 84, 150);
+				int scrolls = 0;
+				bar.Scroll += (s, e) => scrolls++;
+
+				Ui.Down(owner, 90, 95);
+				Ui.Up(owner, 90, 95);
+				Assert.Equal(-41, bar.ContentBounds.Y);
+				Ui.Down(owner, 90, 95);
+				Ui.Up(owner, 90, 95);
+				Assert.Equal(-50, bar.ContentBounds.Y);
+				Ui.Down(owner, 90, 5);
+				Ui.Up(owner, 90, 5);
+				Assert.Equal(-9, bar.ContentBounds.Y);
+				Assert.True(scrolls >= 3);
+				bar.ResetScroll();
+				Assert.Equal(0, bar.ContentBounds.Y);
+				Ui.Paint(owner);
+			}
+		}
+
+		[Fact]
 		public void ImageMapsCutTheirImageByDefinitionAndByState()
 		{
 			string xml = "<ImageMap><Image Type=\"Ixdario.Windows.Properties.Resources\" Name=\"ScrollbarRegion_ImageMap\"/>"
