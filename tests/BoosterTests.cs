@@ -68,7 +68,9 @@ namespace Ixdario.Tests
 
 		static string RunBooster(params string[] args)
 		{
-			string exe = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "Ixdario.Booster.exe");
+			// Started as stubs/Booster/start starts it: with the stand-in configuration beside it.
+			string bin = Path.GetDirectoryName(typeof(MainForm).Assembly.Location), exe = Path.Combine(bin, "Ixdario.Booster.exe");
+			File.Copy(Path.Combine(bin, "stubs/Booster/Ixdario.Booster.exe.config"), exe + ".config", true);
 			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args)) { UseShellExecute = false, RedirectStandardOutput = true };
 			using (Process process = Process.Start(start))
 			{
