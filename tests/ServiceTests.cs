@@ -11,23 +11,20 @@ namespace Ixdario.Tests
 {
 	public class ServiceTests
 	{
-		static readonly Guid AddonUid = new Guid("e6aa408d-3a96-41f8-9022-2c4375e56c0d");
-		static readonly Guid MemberUid = new Guid("7a6f3c52-3d7e-4f8e-9c55-2b0f3f6c1a01");
-		static readonly Guid EmoticonSetUid = new Guid("2f1c9a7e-5b7d-4c33-a0a4-6d9c1e2b7f10");
 
 		[Fact]
 		public void RequestWithResultThroughInvoke()
 		{
 			using (ServiceProxy proxy = new ServiceProxy(StandInServer.Url))
 			{
-				InitialyseAddonResult result = new InitialyseAddonMethod { AddonUid = AddonUid, BagKey = "demo", Tx = new Tx("test") }.Invoke(proxy);
+				InitialyseAddonResult result = new InitialyseAddonMethod { AddonUid = StandInServer.AddonUid, BagKey = "demo", Tx = new Tx("test") }.Invoke(proxy);
 				Assert.Equal(StandInServer.Url + "files/news.html?lcid={0}", result.AddonSettings.Data.NewsUri);
 				Assert.Equal("Demo member", result.ExternalRegisteredMember.Title);
 				Assert.Equal("demo@example.org", result.ExternalRegisteredMember.Identities[NetworkType.MSN, 0].Value);
 				Assert.Equal("test", result.InitialReferer.Referer);
 
 				// An unknown bag key registers a new member; an unknown add-on is a fault, so null.
-				InitialyseAddonResult other = new InitialyseAddonMethod { AddonUid = AddonUid, BagKey = "k" + Guid.NewGuid() }.Invoke(proxy);
+				InitialyseAddonResult other = new InitialyseAddonMethod { AddonUid = StandInServer.AddonUid, BagKey = "k" + Guid.NewGuid() }.Invoke(proxy);
 				Assert.NotEqual(result.ExternalRegisteredMember.Uid, other.ExternalRegisteredMember.Uid);
 				Assert.Null(new InitialyseAddonMethod { AddonUid = Guid.NewGuid() }.Invoke(proxy));
 			}
@@ -41,7 +38,7 @@ namespace Ixdario.Tests
 				object answer = null;
 				ManualResetEvent done = new ManualResetEvent(false);
 				proxy.InvokeCompleted += (s, e) => { answer = e.Result; done.Set(); };
-				proxy.InvokeAsync(new GetChildrenObjectMethod { Uid = EmoticonSetUid, ObjectTypeField = ObjectType.Emoticon, MaximumRows = 1 }, "state");
+				proxy.InvokeAsync(new GetChildrenObjectMethod { Uid = StandInServer.EmoticonSetUid, ObjectTypeField = ObjectType.Emoticon, MaximumRows = 1 }, "state");
 				Assert.True(done.WaitOne(20000));
 				Composite set = Assert.IsType<Set>(answer);
 				Assert.Equal("Red", set.Children[0].Title);
@@ -76,12 +73,12 @@ namespace Ixdario.Tests
 				Assert.Equal(first.BufferUid, second.BufferUid);
 				Assert.Equal(5, second.DataLength);
 
-				CreateContentAndFlushBufferMethod create = new CreateContentAndFlushBufferMethod { Title = "up", OwnerUid = MemberUid, ObjectType = ObjectType.Emoticon };
+				CreateContentAndFlushBufferMethod create = new CreateContentAndFlushBufferMethod { Title = "up", OwnerUid = StandInServer.MemberUid, ObjectType = ObjectType.Emoticon };
 				create.Buffers.Add(new CreateContentAndFlushBufferMethod.BufferItem(RawVerb.Data, first.BufferUid));
 				CreateContentAndFlushBufferResult created = create.Invoke(proxy);
-				Assert.Equal(new[] { MemberUid }, created.ParentUids);
+				Assert.Equal(new[] { StandInServer.MemberUid }, created.ParentUids);
 
-				Composite set = new GetChildrenObjectMethod { Uid = MemberUid }.Invoke(proxy);
+				Composite set = new GetChildrenObjectMethod { Uid = StandInServer.MemberUid }.Invoke(proxy);
 				Composite content = set.Children[created.ContentUid];
 				Assert.Equal("up", content.Title);
 				byte[] data = new System.Net.WebClient().DownloadData(content.Uris[RawVerb.Data]);
@@ -95,7 +92,7 @@ namespace Ixdario.Tests
 		public void CallWithNoServerAnswersNull()
 		{
 			using (ServiceProxy proxy = new ServiceProxy("http://127.0.0.1:9/"))
-				Assert.Null(new GetChildrenObjectMethod { Uid = EmoticonSetUid }.Invoke(proxy));
+				Assert.Null(new GetChildrenObjectMethod { Uid = StandInServer.EmoticonSetUid }.Invoke(proxy));
 		}
 
 		[Fact]

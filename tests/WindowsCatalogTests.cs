@@ -18,14 +18,11 @@ namespace Ixdario.Tests
 	/// <summary>The controls that show the catalog, against the stand-in service.</summary>
 	public class WindowsCatalogTests
 	{
-		static readonly Guid EmoticonSetUid = new Guid("2f1c9a7e-5b7d-4c33-a0a4-6d9c1e2b7f10");
-		static readonly Guid BackgroundSetUid = new Guid("2f1c9a7e-5b7d-4c33-a0a4-6d9c1e2b7f11");
-		static readonly Guid MemberUid = new Guid("7a6f3c52-3d7e-4f8e-9c55-2b0f3f6c1a01");
 
 		public WindowsCatalogTests()
 		{
 			Assert.NotNull(StandInServer.Url);
-			MemberController.Instance.Member = new Member { Uid = MemberUid, LCID = 1033 };
+			MemberController.Instance.Member = new Member { Uid = StandInServer.MemberUid, LCID = 1033 };
 		}
 
 		static Composite Children(Guid uid)
@@ -44,7 +41,7 @@ namespace Ixdario.Tests
 			{
 				form.Controls.Add(view);
 				form.Show();
-				view.Composite = new Set { Uid = EmoticonSetUid };
+				view.Composite = new Set { Uid = StandInServer.EmoticonSetUid };
 				Assert.Equal(new[] { "Red", "Blue" }, view.Composite.Children.Cast<Composite>().Select(c => c.Title).Take(2));
 				Assert.True(view.ChildCount >= 2, "children " + view.ChildCount);
 
@@ -81,7 +78,7 @@ namespace Ixdario.Tests
 			using (Control owner = new Control { Size = new Size(250, 250) })
 			{
 				CompositeListViewCanva canva = new CompositeListViewCanva { Owner = owner, Size = new Size(250, 250), ItemTemplate = new CompositeListViewItemTemplate() };
-				canva.Composite = new Set { Uid = BackgroundSetUid };
+				canva.Composite = new Set { Uid = StandInServer.BackgroundSetUid };
 				Assert.True(canva.ChildCount >= 1);
 				canva.SelectedIndex = 0;
 				Assert.NotNull(canva.SelectedValue);
@@ -97,8 +94,8 @@ namespace Ixdario.Tests
 			{
 				form.Controls.Add(tabs);
 				form.Show();
-				Set emoticons = new Set { Uid = EmoticonSetUid, Title = "Emoticons" };
-				Set backgrounds = new Set { Uid = BackgroundSetUid, Title = "Backgrounds" };
+				Set emoticons = new Set { Uid = StandInServer.EmoticonSetUid, Title = "Emoticons" };
+				Set backgrounds = new Set { Uid = StandInServer.BackgroundSetUid, Title = "Backgrounds" };
 				Image icon = Ui.Strip(new Size(20, 20), Color.Red, Color.Lime, Color.Blue, Color.Yellow, Color.Gray);
 				tabs.AddTab(emoticons, icon);
 				int target = tabs.AddTab(backgrounds, icon, true);
@@ -115,7 +112,7 @@ namespace Ixdario.Tests
 				Assert.Equal(target, tabs.SelectedTabIndex);
 				Assert.True(changes >= 2);
 				Assert.Contains(dropped, backgrounds.Children.Cast<Composite>());
-				Assert.NotNull(Children(BackgroundSetUid).Children[dropped.Uid]);
+				Assert.NotNull(Children(StandInServer.BackgroundSetUid).Children[dropped.Uid]);
 			}
 
 			using (Control owner = new Control { Size = new Size(300, 100) })
@@ -213,7 +210,7 @@ namespace Ixdario.Tests
 			string file = Path.GetTempFileName();
 			byte[] data = Enumerable.Range(0, 40000).Select(i => (byte)i).ToArray();
 			File.WriteAllBytes(file, data);
-			using (ObjectUploader uploader = new ObjectUploader { Title = "Uploaded", ObjectType = ObjectType.Emoticon, ParentUid = BackgroundSetUid })
+			using (ObjectUploader uploader = new ObjectUploader { Title = "Uploaded", ObjectType = ObjectType.Emoticon, ParentUid = StandInServer.BackgroundSetUid })
 			{
 				UploadInfoList infos = new UploadInfoList();
 				infos.Add(new UploadInfo { FileName = file, RawVerb = RawVerb.Data, MimeType = "application/octet-stream" });
@@ -228,9 +225,9 @@ namespace Ixdario.Tests
 				UploadStateChangedEventArgs saved = save.Last(e => e.State != UploadState.InProgress);
 				Assert.Equal(UploadState.Success, saved.State);
 				Assert.Equal(UploadOperation.Saving, saved.Operation);
-				Assert.Equal(new[] { BackgroundSetUid }, saved.Result.ParentUids);
+				Assert.Equal(new[] { StandInServer.BackgroundSetUid }, saved.Result.ParentUids);
 
-				Composite content = Children(BackgroundSetUid).Children[saved.Result.ObjectUid];
+				Composite content = Children(StandInServer.BackgroundSetUid).Children[saved.Result.ObjectUid];
 				Assert.Equal("Uploaded", content.Title);
 				Assert.Equal("test", content.Properties["Source"]);
 				Assert.Equal(data, new System.Net.WebClient().DownloadData(content.Uris[RawVerb.Data]));
