@@ -123,13 +123,11 @@ namespace Ixdario.Business.Server.Services
                 if (method.MaximumRows > 0)
                     children = children.Take(method.MaximumRows);
 
-                Composite result = Composite.Create(parent);
-                result.Merge(parent);
+                Composite result = (Composite)parent.Clone();
                 result.Children.Clear();
                 foreach (Composite child in children)
                 {
-                    Composite copy = Composite.Create(child);
-                    copy.Merge(child);
+                    Composite copy = (Composite)child.Clone();
                     copy.Children.Clear();
                     result.Children.Add(copy);
                 }
@@ -151,8 +149,7 @@ namespace Ixdario.Business.Server.Services
                     throw new ArgumentException("No such object.");
                 if (parent.Children.Contains(child))
                     return;
-                Composite mapped = Composite.Create(child);
-                mapped.Merge(child);
+                Composite mapped = (Composite)child.Clone();
                 mapped.Parent = null;
                 mapped.RelationInfo.Merge(method.RelationInfo);
                 int rank = method.Rank >= 0 && method.Rank <= parent.Children.Count ? method.Rank : parent.Children.Count;
