@@ -112,7 +112,9 @@ namespace Ixdario.Tests
 				Assert.Equal(target, tabs.SelectedTabIndex);
 				Assert.True(changes >= 2);
 				Assert.Contains(dropped, backgrounds.Children.Cast<Composite>());
-				Assert.NotNull(Children(StandInServer.BackgroundSetUid).Children[dropped.Uid]);
+				Composite[] mapped = Children(StandInServer.BackgroundSetUid).Children.Cast<Composite>().ToArray();
+				Assert.Equal(dropped.Uid, mapped.Last().Uid);
+				Assert.Equal(mapped.Select(c => c.Uid), backgrounds.Children.Cast<Composite>().Select(c => c.Uid));
 			}
 
 			using (Control owner = new Control { Size = new Size(300, 100) })

@@ -39,10 +39,11 @@ namespace Ixdario.Workflow
         }
 
         /// <summary>
-        /// Maps the object into the parent, last, through the service, and adds it to the parent's children.
+        /// Maps the object into the parent, last, through the service, and adds it to the parent's loaded children.
         /// </summary>
         public void MapObject(Composite child, Composite parent)
         {
+            LoadChildren(parent);
             MapObjectMethod method = new MapObjectMethod();
             method.ChildUid = child.Uid;
             method.ParentUid = parent.Uid;
