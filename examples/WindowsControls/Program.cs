@@ -35,7 +35,7 @@ namespace Examples.WindowsControls
             CompositeListView list = new CompositeListView { Bounds = new Rectangle(10, 10, 300, 200), ItemTemplate = new CompositeListViewItemTemplate(), BorderColor = Color.SteelBlue };
             form.Controls.Add(list);
 
-            CompositeTabControl tabs = new CompositeTabControl { Bounds = new Rectangle(320, 10, 300, 200) };
+            CompositeTabControl tabs = new CompositeTabControl { Bounds = new Rectangle(320, 10, 300, 200), ItemTemplate = new CompositeListViewItemTemplate() };
             form.Controls.Add(tabs);
 
             ExtendedTabControl pages = new ExtendedTabControl { Bounds = new Rectangle(10, 220, 300, 150) };
