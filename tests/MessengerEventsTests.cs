@@ -60,6 +60,7 @@ namespace Ixdario.Tests
 			messenger.RaiseContentEvent(sink => sink.OnContentInstalled(6));
 			Assert.Equal(new[] { 5, -5, -6 }, results);
 			provider.Dispose();
+			Assert.Equal(0, messenger.ContentSinkCount);
 		}
 	}
 }
