@@ -2,7 +2,7 @@
  * STAND-IN for the Shockwave Flash player and the native module that hosts it (Module1, CFlashWnd,
  * the window and the connection point), which are not in these files; the Flash player is a
  * renderer that is not rebuilt. Compiled into Ixdario.Windows.AxHost, whose FlashHost calls it.
- * The player keeps what the calls change (playing, the frame, the window shown or hidden), plays
+ * The player keeps what the calls change (playing, the window shown or hidden), plays
  * the stand-in movie of an ExternalInterface echo: it answers an <invoke> with the invoked name
  * and calls the host back with FlashCall and FSCommand; loading and playing raise Progress and
  * ReadyStateChange, all through the advised IShockwaveFlashEvents sink.
@@ -21,11 +21,10 @@ unsafe struct HWND__
     public int Visible;
 }
 
-/// <summary>The player: playing or stopped, at a frame, with its ready state.</summary>
+/// <summary>The player: playing or stopped, with its ready state.</summary>
 unsafe struct ShockwaveFlash
 {
     public int Playing;
-    public int Frame;
     public int ReadyState;
     public IConnectionPoint* Events;
 }
@@ -107,11 +106,10 @@ unsafe static class Module1
             raise(sink);
     }
 
-    /// <summary>Plays from the start; the movie is complete once it plays.</summary>
+    /// <summary>Plays; the movie is complete once it plays.</summary>
     public static void FlashPlay(ShockwaveFlash* flash)
     {
         flash->Playing = 1;
-        flash->Frame = 0;
         if (flash->ReadyState != ReadyStateComplete)
         {
             flash->ReadyState = ReadyStateComplete;
