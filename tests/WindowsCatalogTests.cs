@@ -131,9 +131,8 @@ namespace Ixdario.Tests
 
 		static Rectangle GetTabBounds(CompositeTabControl tabs, int index)
 		{
-			Canva.CanvaCollection regions = (Canva.CanvaCollection)typeof(CompositeTabControl)
-				.GetField("tabRegions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tabs).GetType()
-				.GetProperty("Children").GetValue(typeof(CompositeTabControl).GetField("tabRegions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tabs), null);
+			object tabRegions = typeof(CompositeTabControl).GetField("tabRegions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tabs);
+			Canva.CanvaCollection regions = (Canva.CanvaCollection)tabRegions.GetType().GetProperty("Children").GetValue(tabRegions, null);
 			return regions[index].BoundsToOwner;
 		}
 
