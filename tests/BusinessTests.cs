@@ -114,6 +114,12 @@ namespace Ixdario.Tests
 			Assert.Null(array[0]);
 			Assert.Same(e, array[1]);
 
+			// Replacing by index drops the old item from the uid lookup.
+			Asset replacement = Make<Asset>(ObjectType.Asset);
+			root.Children[0] = replacement;
+			Assert.Null(root.Children[a.Uid]);
+			root.Children[0] = a;
+
 			root.Children.Remove(a);
 			Assert.Equal(1, root.Children.Count);
 			Assert.Throws<ArgumentException>(() => root.Children.Add(new Set()));
@@ -163,6 +169,8 @@ namespace Ixdario.Tests
 			CounterList more = new CounterList { views, new Counter(2, "Rates", 4, 1) };
 			counters.Merge(more);
 			Assert.Equal(2, counters.Count);
+			counters.Merge(new CounterList { new Counter(1, "Views", 3, 1) });
+			Assert.Equal(2, counters.Count);
 
 			UriList uris = new UriList();
 			uris.Add(RawVerb.Data, "http://127.0.0.1/a.gif", "image/gif");
@@ -200,10 +208,12 @@ namespace Ixdario.Tests
 			text.DateTime = new DateTime(2020, 1, 1, 10, 0, 0);
 			text.AddFrom(new Participant("Ann <x>"));
 			session.Add(text);
+			Assert.Equal(TimeSpan.Zero, text.DeltaSpan);
 			DataCastMessage wizz = new DataCastMessage(1, "wizz", new Participant("Bob"), text.DateTime.AddSeconds(5));
 			session.Add(wizz);
 			Assert.Equal(TimeSpan.FromSeconds(5), wizz.DeltaSpan);
 			Assert.Equal("00:00:00:05", wizz.Delta);
+			Assert.Contains("EndDate=\"2020-01-01T10:00:05\"", session.Data.Serialize());
 
 			text.AddCustomItem(new CustomDecoration("deco", new UriList()));
 			string xml = session.Data.Events.Serialize();
@@ -312,6 +322,7 @@ namespace Ixdario.Tests
 			UpsertMemberMethod up = (UpsertMemberMethod)xs.Deserialize(new StringReader(upsert.ToString()));
 			Assert.Equal(m.Uid, up.Member.Uid);
 			Assert.Equal("ref", up.Tx.Referer);
+			Assert.True(up.EnforceCreationRule);
 		}
 
 		[Fact]

@@ -23,10 +23,10 @@ namespace Ixdario.Tests
 				Assert.Equal("demo@example.org", result.ExternalRegisteredMember.Identities[NetworkType.MSN, 0].Value);
 				Assert.Equal("test", result.InitialReferer.Referer);
 
-				// An unknown bag key registers a new member; an unknown add-on is a fault, so null.
+				// An unknown bag key registers a new member; an unknown add-on is a fault, which the proxy throws.
 				InitialyseAddonResult other = new InitialyseAddonMethod { AddonUid = StandInServer.AddonUid, BagKey = "k" + Guid.NewGuid() }.Invoke(proxy);
 				Assert.NotEqual(result.ExternalRegisteredMember.Uid, other.ExternalRegisteredMember.Uid);
-				Assert.Null(new InitialyseAddonMethod { AddonUid = Guid.NewGuid() }.Invoke(proxy));
+				Assert.ThrowsAny<System.Web.Services.Protocols.SoapException>(() => new InitialyseAddonMethod { AddonUid = Guid.NewGuid() }.Invoke(proxy));
 			}
 		}
 
@@ -83,16 +83,16 @@ namespace Ixdario.Tests
 				Assert.Equal("up", content.Title);
 				byte[] data = new System.Net.WebClient().DownloadData(content.Uris[RawVerb.Data]);
 				Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, data);
-				// The released buffer is gone: writing on it again fails, which the proxy answers with null.
-				Assert.Null(write.Invoke(proxy));
+				// The released buffer is gone: writing on it again fails, and the proxy throws the server's fault.
+				Assert.ThrowsAny<System.Web.Services.Protocols.SoapException>(() => write.Invoke(proxy));
 			}
 		}
 
 		[Fact]
-		public void CallWithNoServerAnswersNull()
+		public void CallWithNoServerThrows()
 		{
 			using (ServiceProxy proxy = new ServiceProxy("http://127.0.0.1:9/"))
-				Assert.Null(new GetChildrenObjectMethod { Uid = StandInServer.EmoticonSetUid }.Invoke(proxy));
+				Assert.Throws<System.Net.WebException>(() => new GetChildrenObjectMethod { Uid = StandInServer.EmoticonSetUid }.Invoke(proxy));
 		}
 
 		[Fact]

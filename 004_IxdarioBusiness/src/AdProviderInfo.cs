@@ -58,9 +58,8 @@ namespace Ixdario.Business
                         if (!assemblyFileInfo.Directory.Exists)
                             assemblyFileInfo.Directory.Create();
 
-                        System.Net.WebClient wc = new System.Net.WebClient();
-                        wc.DownloadFile(AssemblyUri, assemblyFileInfo.FullName);
-                        wc.Dispose();
+                        using (System.Net.WebClient wc = new System.Net.WebClient())
+                            wc.DownloadFile(AssemblyUri, assemblyFileInfo.FullName);
 
                         assemblyFileInfo.Refresh();
                     }

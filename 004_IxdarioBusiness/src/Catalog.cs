@@ -130,7 +130,7 @@ namespace Ixdario.Business
 			ForgotPasswordUri = "http://www.vendor.example/ForgotLogin.aspx";
 			HelpUri = "http://www.vendor.example/help.aspx?lcid={0}";
 			NewsUri = "http://www.vendor.example/addonnews/?lcid={0}";
-			RegisterUri = "http://www.vendor.example/register.aspx?lcid={0}";
+			RegisterUri = "http://www.vendor.example/register.aspx?lcid={0}&bk={1}";
 			HomepageUri = "http://search.vendor.example/?lcid={0}";
 			DefaultRefreshSeconds = 60;
 

@@ -51,7 +51,11 @@ namespace Ixdario.Business
 
                 value.Parent = parent;
 
+                Guid old = uids[index];
                 uids[index] = value.Uid;
+
+                if (!uids.Contains(old))
+                    dictionary.Remove(old);
 
                 if (!dictionary.ContainsKey(value.Uid))
                     dictionary.Add(value.Uid, value);
@@ -348,7 +352,8 @@ namespace Ixdario.Business
 
         void System.Collections.ICollection.CopyTo(Array array, int index)
         {
-            this.CopyTo((Composite[])array, index);
+            for (int i = 0; i < Count; i++)
+                array.SetValue(this[i], index + i);
         }
 
         bool System.Collections.ICollection.IsSynchronized

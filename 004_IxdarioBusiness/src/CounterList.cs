@@ -75,5 +75,16 @@ namespace Ixdario.Business
         public Counter()
         {
         }
+
+        public override bool Equals(object obj)
+        {
+            Counter other = obj as Counter;
+            return other != null && id == other.id;
+        }
+
+        public override int GetHashCode()
+        {
+            return id;
+        }
     }
 }

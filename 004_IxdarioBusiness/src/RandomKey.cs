@@ -105,6 +105,7 @@ namespace Ixdario.Business
         // Gives codes 33 to 122; for example, byte 95 gives 33 + 5 = 38, which is '&'.
         key[i] = (char)(33 + buffer[0] % 90);
       }
+      r.Dispose();
 
       System.Text.StringBuilder stbKey = new System.Text.StringBuilder(key.Length);
       stbKey.Append(key);

@@ -34,8 +34,8 @@ namespace Ixdario.Business.Conversation
 		public void Add(ConversationEventItem e)
 		{
 			// This must run before data.Add, or EndDate would already be this event's own time;
-			// e.g. last event 10:00:00 and new event 10:00:05 give 5 seconds.
-			e.DeltaSpan = e.DateTime - data.EndDate;
+			// e.g. last event 10:00:00 and new event 10:00:05 give 5 seconds; the first event gets zero.
+			e.DeltaSpan = data.Events == null || data.Events.Count == 0 ? TimeSpan.Zero : e.DateTime - data.EndDate;
 
 			data.Add(e);
 		}

@@ -74,6 +74,8 @@ namespace Ixdario.Business.Conversation
 			// The events are not sorted here; the first and last list entries are taken, and a
 			// null or empty list yields DateTime.MinValue.
 			get { return events == null || events.Count == 0 ? DateTime.MinValue : events[0].DateTime; }
+			// The serializer writes only properties that it can set; the value read back is dropped.
+			set { }
 		}
 
 		[XmlAttribute]
@@ -83,6 +85,7 @@ namespace Ixdario.Business.Conversation
 			{
 				return events == null || events.Count == 0 ? DateTime.MinValue : events[events.Count - 1].DateTime;
 			}
+			set { }
 		}
 
 		public ConversationSessionData(int index)

@@ -64,14 +64,9 @@ namespace Ixdario.Business.Services {
         
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://schemas.ixdario.com/service/Invoke", RequestNamespace="http://schemas.ixdario.com/service/", ResponseNamespace="http://schemas.ixdario.com/service/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public object Invoke(Ixdario.Business.Services.Methods.ServiceMethod method) {
-            try
-            {
             object[] results = this.Invoke("Invoke", new object[] {
                         method});
             return ((object)(results[0]));
-            }
-            catch (System.Exception)
-            { return null; }
         }
 
         public void InvokeAsync(Ixdario.Business.Services.Methods.ServiceMethod method) {

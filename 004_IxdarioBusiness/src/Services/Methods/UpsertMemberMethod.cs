@@ -1,6 +1,7 @@
 /*
  * Request carrying a Member with a transaction, a bag key and option flags; flags marked
- * DefaultValue(false) appear in the XML only when true.
+ * DefaultValue(false) appear in the XML only when true, and EnforceCreationRule, which starts
+ * true, only when false.
  */
 using System.ComponentModel;
 using System.Xml.Serialization;
@@ -18,6 +19,6 @@ namespace Ixdario.Business.Services.Methods
 		[DefaultValue(false)]
 		public bool LoadIdentites;
 		[DefaultValue(true)]
-		public bool EnforceCreationRule;
+		public bool EnforceCreationRule = true;
 	}
 }
