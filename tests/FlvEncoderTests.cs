@@ -94,6 +94,9 @@ namespace Ixdario.Tests
 				encoder.CreatePreview(jpg);
 				Assert.True(new FileInfo(jpg).Length > 0);
 				Assert.Throws<ArgumentException>(() => encoder.CreatePreview(jpg));
+				string whole = Temp(".flv");
+				encoder.Encode(false, whole);
+				Assert.InRange(Seconds(whole), 3.9, 4.2);
 				encoder.BeginMs = 10;
 				encoder.EndMs = 5;
 				Assert.Throws<ArgumentException>(() => encoder.Encode(false, Temp(".flv")));

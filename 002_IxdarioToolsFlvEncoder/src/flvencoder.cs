@@ -109,16 +109,19 @@ namespace Ixdario.Tools.FlvEncoder {
         /// <param name="videoFlvFileName">FLV target file name</param>
         public void Encode(bool isAsynchrone, String videoFlvFileName) {
 
+            // An end below 0 (the default -1) encodes up to the end of the whole video.
+            int endMs = EndMs < 0 ? (int)GetVideoDuration(VideoSourceFileName).TotalMilliseconds : EndMs;
+
             if (isAsynchrone) {
 
                 if (!tve.EncodeAsyncIsEncoding)
-                    EncodeAsync(VideoSourceFileName, videoFlvFileName, BeginMs, EndMs);
+                    EncodeAsync(VideoSourceFileName, videoFlvFileName, BeginMs, endMs);
                 else
                     throw new Exception("Asynchrone encoding is already runs");
                  
             } else {
 
-                Encode(VideoSourceFileName, videoFlvFileName, BeginMs, EndMs);
+                Encode(VideoSourceFileName, videoFlvFileName, BeginMs, endMs);
             }
       
         }
