@@ -44,6 +44,9 @@ namespace Ixdario.Booster
 			{
 				components.Dispose();
 			}
+			if(disposing && pluginFormsRegistered != null)
+				foreach (PluginForm pluginForm in pluginFormsRegistered.Values)
+					pluginForm.Dispose();
 			base.Dispose(disposing);
 		}		
 		
@@ -149,6 +152,7 @@ namespace Ixdario.Booster
 		protected override void OnClosed(System.EventArgs e)
 		{
 			conversationWnd.RegisterWindow(this.Handle, RegisterWindowFlags.None);
+			base.OnClosed(e);
 		}
 
 		protected override void OnActivated(System.EventArgs e)
