@@ -69,6 +69,16 @@ namespace Ixdario.Tests
 				view.RemoveChild(extra);
 				Assert.Equal(count, view.ChildCount);
 
+				// An item already in the list moves to the end; removing the selected last item clears the selection.
+				Composite first = view.Composite.Children[0];
+				view.InsertChild(view.ChildCount, first);
+				view.SelectedIndex = view.ChildCount - 1;
+				Assert.Same(first, view.SelectedValue);
+				view.RemoveChild(first);
+				Assert.Null(view.SelectedValue);
+				view.SelectedIndex = 0;
+				Assert.Equal("Blue", view.SelectedValue.Title);
+
 				// The failed image of a composite without URIs is the error image, never null.
 				ImageCacheState none = FileCache.EndDownloadObjectImage(FileCache.BeginDownloadObjectImage(extra, RawVerb.Preview, null, null));
 				Assert.NotNull(none.Image);
@@ -83,6 +93,17 @@ namespace Ixdario.Tests
 				canva.SelectedIndex = 0;
 				Assert.NotNull(canva.SelectedValue);
 				Ui.Paint(owner);
+
+				canva.InsertChild(canva.ChildCount, canva.SelectedValue);
+				canva.SelectedIndex = canva.ChildCount - 1;
+				canva.RemoveChild(canva.SelectedValue);
+				Assert.Null(canva.SelectedValue);
+				canva.SelectedIndex = canva.ChildCount - 1;
+
+				// The default template sizes the items.
+				CompositeListViewCanva plain = new CompositeListViewCanva();
+				object layout = typeof(CompositeListViewCanva).GetField("itemsTableLayout", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(plain);
+				Assert.Equal(plain.ItemTemplate.Size, ((TableLayoutCanva)layout).ChildSize);
 			}
 		}
 
@@ -115,6 +136,12 @@ namespace Ixdario.Tests
 				Composite[] mapped = Children(StandInServer.BackgroundSetUid).Children.Cast<Composite>().ToArray();
 				Assert.Equal(dropped.Uid, mapped.Last().Uid);
 				Assert.Equal(mapped.Select(c => c.Uid), backgrounds.Children.Cast<Composite>().Select(c => c.Uid));
+
+				// Cleared tabs take no drop.
+				tabs.ClearTabs();
+				DragEventArgs over = new DragEventArgs(new DataObject(typeof(Composite).FullName, dropped), 0, tab.X, tab.Y, DragDropEffects.Move, DragDropEffects.Move);
+				Ui.Raise(tabs, "OnDragOver", over);
+				Assert.Equal(DragDropEffects.None, over.Effect);
 			}
 
 			using (Control owner = new Control { Size = new Size(300, 100) })
@@ -153,6 +180,22 @@ namespace Ixdario.Tests
 				Assert.Equal("three", box.SelectedItem.Title);
 				Assert.Same(box.SelectedItem, selected);
 				Ui.Paint(owner);
+
+				// Resized below its items, the list makes room for the scrollbar.
+				box.Size = new Size(200, 20);
+				Canva list = (Canva)typeof(CompositeListBox).GetField("listBoxCanva", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
+				Canva bar = (Canva)typeof(CompositeListBox).GetField("scrollBarCanva", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
+				Assert.True(bar.Visible);
+				Assert.Equal(200 - bar.Width, list.Width);
+
+				// Scrolled, the content keeps the height of its items.
+				ListBoxCanva scrolled = new ListBoxCanva { Owner = owner, Bounds = new Rectangle(0, 0, 100, 20) };
+				for (int i = 0; i < 3; i++)
+					scrolled.Children.Add(new Canva());
+				scrolled.ContentBounds = new Rectangle(0, 0, 100, 0);
+				Assert.Equal(30, scrolled.ContentBounds.Height);
+				scrolled.ContentBounds = new Rectangle(0, -15, 100, 30);
+				Assert.Equal(30, scrolled.ContentBounds.Height);
 			}
 		}
 
@@ -185,6 +228,14 @@ namespace Ixdario.Tests
 				tabs.SelectedIndex = 7;
 				Assert.Equal(1, tabs.SelectedIndex);
 				Ui.Paint(tabs);
+
+				// Removing a page keeps the selected one shown.
+				tabs.Controls.Remove(first);
+				Assert.Same(second, tabs.SelectedPage);
+				Assert.True(second.Visible);
+				tabs.TabSize = new Size(50, 40);
+				tabs.ResetTabSize();
+				Assert.Equal(new Size(37, 32), tabs.TabSize);
 			}
 		}
 
@@ -220,6 +271,10 @@ namespace Ixdario.Tests
 				Assert.Equal(new[] { 40, 80, 100 }, upload.Where(e => e.State == UploadState.InProgress).Select(e => e.ProgressPercent));
 				Assert.All(upload, e => Assert.Equal(UploadOperation.Uploading, e.Operation));
 				Assert.NotEqual(Guid.Empty, infos[0].BufferUid);
+				Assert.Equal(UploadState.Success, uploader.State);
+				// A second run on the same uploader sends each file once.
+				upload = Run(uploader, () => uploader.UploadAsync(infos));
+				Assert.Equal(new[] { 40, 80, 100 }, upload.Where(e => e.State == UploadState.InProgress).Select(e => e.ProgressPercent));
 
 				uploader.Properties["Source"] = "test";
 				List<UploadStateChangedEventArgs> save = Run(uploader, () => uploader.SaveAsync());
@@ -236,7 +291,7 @@ namespace Ixdario.Tests
 		}
 
 		[Fact]
-		public void ObjectUploaderCancelsAndFailsOnAnEmptyFile()
+		public void ObjectUploaderCancelsAndUploadsAnEmptyFile()
 		{
 			string big = Path.GetTempFileName();
 			File.WriteAllBytes(big, new byte[4000000]);
@@ -246,14 +301,15 @@ namespace Ixdario.Tests
 				infos.Add(new UploadInfo { FileName = big, RawVerb = RawVerb.Data });
 				List<UploadStateChangedEventArgs> cancelled = Run(uploader, () => { bool started = uploader.UploadAsync(infos); Assert.False(uploader.UploadAsync(infos)); uploader.Cancel(); return started; });
 				Assert.Equal(UploadState.Cancelled, cancelled.Last(e => e.State != UploadState.InProgress).State);
+				Assert.Equal(UploadState.Cancelled, uploader.State);
 
-				// No chunk is read from an empty file, so there is no buffer to name: the upload fails.
+				// An empty file is sent as one empty chunk, so it still gets a buffer.
 				string empty = Path.GetTempFileName();
 				UploadInfoList none = new UploadInfoList();
 				none.Add(new UploadInfo { FileName = empty, RawVerb = RawVerb.Data });
-				UploadStateChangedEventArgs failed = Run(uploader, () => uploader.UploadAsync(none)).Last(e => e.State != UploadState.InProgress);
-				Assert.Equal(UploadState.Error, failed.State);
-				Assert.NotNull(failed.Exception);
+				UploadStateChangedEventArgs done = Run(uploader, () => uploader.UploadAsync(none)).Last(e => e.State != UploadState.InProgress);
+				Assert.Equal(UploadState.Success, done.State);
+				Assert.NotEqual(Guid.Empty, none[0].BufferUid);
 			}
 		}
 	}

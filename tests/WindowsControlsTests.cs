@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -102,6 +103,17 @@ namespace Ixdario.Tests
 				bar.ResetScroll();
 				Assert.Equal(0, bar.ContentBounds.Y);
 				Ui.Paint(owner);
+
+				// A held button goes on scrolling, on the owner's thread.
+				owner.CreateControl();
+				bar.ContentBounds = new Rectangle(0, 0, 84, 2000);
+				List<int> threads = new List<int>();
+				bar.Scroll += (s, e) => threads.Add(System.Threading.Thread.CurrentThread.ManagedThreadId);
+				Ui.Down(owner, 90, 95);
+				Ui.Pump(() => threads.Count >= 4, 5000);
+				Ui.Up(owner, 90, 95);
+				Assert.True(threads.Count >= 4);
+				Assert.All(threads, id => Assert.Equal(System.Threading.Thread.CurrentThread.ManagedThreadId, id));
 			}
 		}
 
@@ -165,6 +177,12 @@ namespace Ixdario.Tests
 				Ui.Pump(() => false, 200);
 				Assert.Equal(1, ends);
 				Assert.Equal(5, frames);
+
+				// Started again, it plays once more.
+				animation.Start();
+				Ui.Pump(() => ends > 1, 5000);
+				Assert.Equal(2, ends);
+				Assert.Equal(10, frames);
 			}
 		}
 	}

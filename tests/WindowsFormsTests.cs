@@ -49,7 +49,15 @@ namespace Ixdario.Tests
 				Assert.Contains(form.StateButtons, form.CaptionCanvaAuthorized);
 			}
 			using (KeyedForm keyed = new KeyedForm { Size = new Size(40, 30) })
+			{
 				Assert.Equal(Color.Green.ToArgb(), Ui.Paint(keyed).GetPixel(20, 15).ToArgb());
+				// Keys match in any case; a skin registered for Object, or for no type, serves every control.
+				Assert.IsType<GreenSkin>(SkinBase.Get(keyed, "GREEN"));
+				SkinBase.Register(typeof(object), "for objects", new GreenSkin());
+				SkinBase.Register(null, "for any type", new GreenSkin());
+				Assert.IsType<GreenSkin>(SkinBase.Get(keyed, "for objects"));
+				Assert.IsType<GreenSkin>(SkinBase.Get(keyed, "for any type"));
+			}
 
 			// A user's close is refused while DisableUserClosing is set; Close() always closes.
 			using (PlainForm form = new PlainForm { DisableUserClosing = true })
@@ -59,6 +67,15 @@ namespace Ixdario.Tests
 				Ui.Raise(form, "OnFormClosing", closing);
 				Assert.True(closing.Cancel);
 				form.Close();
+				Assert.True(form.IsDisposed || !form.Visible);
+			}
+
+			// The mouse released over the close box closes the form.
+			using (PlainForm form = new PlainForm())
+			{
+				form.Show();
+				Message up = Message.Create(form.Handle, 0xa2 /*WM_NCLBUTTONUP*/, (IntPtr)20 /*HTCLOSE*/, IntPtr.Zero);
+				form.GetType().GetMethod("WmNcLButtonUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { up });
 				Assert.True(form.IsDisposed || !form.Visible);
 			}
 		}
@@ -83,6 +100,19 @@ namespace Ixdario.Tests
 				Ui.Raise(button, "OnClick", EventArgs.Empty);
 				Assert.Equal(1, clicks);
 				Assert.Equal(Color.Gray.ToArgb(), Ui.Paint(button).GetPixel(4, 3).ToArgb());
+
+				// Focused, with the mouse away, it shows its focused state.
+				button.Enabled = true;
+				Ui.Raise(button, "OnMouseLeave", EventArgs.Empty);
+				using (Form form = new Form())
+				{
+					form.Controls.Add(button);
+					form.Show();
+					button.Focus();
+					Assert.True(button.Focused);
+					Assert.Equal(Color.Blue.ToArgb(), Ui.Paint(button).GetPixel(4, 3).ToArgb());
+					form.Controls.Remove(button);
+				}
 			}
 		}
 

@@ -134,6 +134,7 @@ namespace Ixdario.Windows.Forms
 
             if (this.LoopMode == LoopMode.Single && this.currentFrame == this.frameCount)
             {
+                this.currentFrame = -1;
                 this.Stop();
                 this.OnAnimationEnd(EventArgs.Empty);
             }

@@ -193,6 +193,12 @@ namespace Ixdario.Windows.Forms
 
             this.scrollBarCanva.Bounds = new Rectangle(clientRectangle.Right - this.scrollBarCanva.Width - 1, clientRectangle.Top + 1, this.scrollBarCanva.Width, clientRectangle.Height - 2);
 
+            // As InitializeListBoxItems does, the scrollbar shows only when the items overflow, beside the list.
+            this.scrollBarCanva.Visible = this.listBoxCanva.ContentBounds.Height > this.listBoxCanva.Height;
+            if (this.scrollBarCanva.Visible)
+                this.listBoxCanva.Width -= this.scrollBarCanva.Width;
+            this.scrollBarCanva.ContentBounds = this.listBoxCanva.ContentBounds;
+            this.scrollBarCanva.DisplayBounds = this.listBoxCanva.Bounds;
         }
 
         private void InitializeListBoxItems()

@@ -797,6 +797,7 @@ namespace Ixdario.Windows.Forms
         public void ClearChildren()
         {
             this.itemsTableLayout.Children.Clear();
+            this.selectedIndex = -1;
         }
 
         public void InsertChild(int index, Composite c)
@@ -811,6 +812,8 @@ namespace Ixdario.Windows.Forms
             // No relayout here; it runs once at the end. A negative index is ignored by
             // RemoveChild.
             this.RemoveChild(oldIndex, false);
+            // Moving an item to the end: the removal has shortened the list by one.
+            index = Math.Min(index, this.ChildCount);
 
             // With MaxLength 3 and items A, B, C, inserting D at 1 gives A, D, B, C, which the
             // trim below cuts to A, D, B. Inserting at 3 adds nothing.
@@ -905,6 +908,11 @@ namespace Ixdario.Windows.Forms
             if(index >= 0 && index < this.ChildCount)
             {
                 this.itemsTableLayout.Children.RemoveAt(index);
+                // The selection follows its item, and is cleared with it.
+                if (index < this.selectedIndex)
+                    this.selectedIndex--;
+                else if (index == this.selectedIndex)
+                    this.selectedIndex = -1;
                 if (invalidate)
                 {
                     this.InitializeItemBounds(displayRectangle);
@@ -916,6 +924,8 @@ namespace Ixdario.Windows.Forms
         private void RemoveChildren(int index, int count)
         {
             this.itemsTableLayout.Children.RemoveRange(index, count);
+            if (this.selectedIndex >= index)
+                this.selectedIndex = -1;
         }
 
         private void AddChildItem(Composite c)

@@ -425,7 +425,7 @@ namespace Ixdario.Windows.Forms
             ResetEmptyImage();
 
 			InitializeCanvas();
-			InitializeBounds();
+			InitializeItemsSizeAndMargin();
 		}
 
 		/// <summary>
@@ -903,6 +903,12 @@ namespace Ixdario.Windows.Forms
             {
                 this.itemsTableLayout.Children.RemoveAt(index);
 
+                // the selection follows its item, and is cleared with it
+                if (index < selectedIndex)
+                    selectedIndex--;
+                else if (index == selectedIndex)
+                    selectedIndex = -1;
+
                 if (invalidate)
                 {
                     InitializeItemBounds(displayRectangle);
@@ -919,6 +925,8 @@ namespace Ixdario.Windows.Forms
         private void RemoveChildren(int index, int count)
         {
             itemsTableLayout.Children.RemoveRange(index, count);
+            if (selectedIndex >= index)
+                selectedIndex = -1;
         }
 
         /// <summary>
@@ -995,6 +1003,8 @@ namespace Ixdario.Windows.Forms
 
             // remove the item
             RemoveChild(position, false);
+            // moving an item to the end: the removal has shortened the list by one
+            index = Math.Min(index, ChildCount);
 
             // insert new value unless we're above the max length
             if (maxLength <= 0 || index < maxLength)
@@ -1024,6 +1034,7 @@ namespace Ixdario.Windows.Forms
         public void ClearChildren()
         {
             itemsTableLayout.Children.Clear();
+            selectedIndex = -1;
         }
 
 		/// <summary>

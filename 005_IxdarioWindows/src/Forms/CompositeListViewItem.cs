@@ -183,7 +183,7 @@ namespace Ixdario.Windows.Forms
 			if (animating)
 			{
 				// cloning the cache image
-				if (this.animatedImage == null && this.animatedImageCache != null)
+				if (this.animatedImage == null && this.animatedImageCache != null && this.animatedImageCache.Image != null)
 					this.animatedImage = (Image)this.animatedImageCache.Image.Clone();
 
 				// something wrong with the loading of the image...?
@@ -282,8 +282,9 @@ namespace Ixdario.Windows.Forms
 
             animatedImageCache = Ixdario.Workflow.LocalStorage.FileCache.EndDownloadObjectImage(result);
 
+			// The mouse may have left while the image was downloading: then it waits in the cache.
 			Image img = animatedImageCache.Image;
-			if (img != null)
+			if (img != null && animating)
 			{
 				this.animatedImage = (Image)img.Clone();
 				ImageAnimator.Animate(this.animatedImage, new EventHandler(this.OnFrameChanged));

@@ -371,6 +371,7 @@ namespace Ixdario.Windows.Forms
 
         public void ClearTabs() {
             tabRegions.Children.Clear();
+            this.dropAllowedIndices.Clear();
             this.selectedTabIndex = -1;
         }
 

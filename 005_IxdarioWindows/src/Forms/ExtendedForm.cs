@@ -227,7 +227,7 @@ namespace Ixdario.Windows.Forms
 
         protected virtual void WmNcLButtonUp(ref Message m) {
             base.WndProc(ref m);
-            if (m.WParam == (IntPtr)32) {
+            if (m.WParam == (IntPtr)20 /*HTCLOSE*/) {
                 NativeMethods.SendMessage(this.Handle, 0x112u /*WM_SYSCOMMAND*/, new IntPtr(0xF060) /*SC_CLOSE*/, m.LParam);
             }
         }

@@ -176,7 +176,7 @@ namespace Ixdario.Windows.Forms
 
         public void ResetTabPadding()
         {
-            tabPadding = Padding.Empty;
+            TabPadding = DefaultTabPadding;
         }
 
         private bool ShouldSerializeTabPadding()
@@ -186,7 +186,7 @@ namespace Ixdario.Windows.Forms
 
         public void ResetTabSize()
         {
-            tabSize = Size.Empty;
+            TabSize = DefaultTabSize;
         }
 
         private bool ShouldSerializeTabSize()
@@ -205,6 +205,7 @@ namespace Ixdario.Windows.Forms
         /// </summary>
         private void CalculateTabBounds()
         {
+            tabs.Bounds = new Rectangle(0, 0, Width, headerHeight);
             Point pos = new Point(24, headerHeight - tabSize.Height);
             foreach (Canva canva in tabs.Children)
             {
@@ -269,6 +270,7 @@ namespace Ixdario.Windows.Forms
         {
             if (!(e.Control is DockedPage))
             {
+                base.OnControlAdded(e);
                 return;
             }
             MultistateCanva canva = new MultistateCanva();

@@ -15,6 +15,16 @@ namespace Ixdario.Windows.Forms
 
     public interface IOleInPlaceFrame :IOleInPlaceUIWindow,IOleWindow
     {
+        // COM puts the inherited methods first in the vtable, which .NET does not: they are
+        // declared again here, in their order.
+        new void GetWindow([ComAliasName("MsHtmlCustomization.wireHWND"), Out]IntPtr phwnd);
+        new void ContextSensitiveHelp([In]int fEnterMode);
+        new void GetBorder([Out] out NativeMethods.RECT lprectBorder);
+        new void RequestBorderSpace([In]  ref NativeMethods.RECT pborderwidths);
+        new void SetBorderSpace([In]  ref NativeMethods.RECT pborderwidths);
+        new void SetActiveObject(
+            [In, MarshalAs(UnmanagedType.Interface)] IOleInPlaceActiveObject pActiveObject,
+            [In, MarshalAs(UnmanagedType.LPWStr)] string pszObjName);
         void InsertMenus([In] IntPtr hmenuShared, [In, Out] object lpMenuWidths);
         void SetMenu([In] IntPtr hmenuShared, [In] IntPtr holemenu, [In] IntPtr hwndActiveObject);
         void RemoveMenus([In] IntPtr hmenuShared);

@@ -13,6 +13,11 @@ namespace Ixdario.Windows.Forms
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IOleInPlaceUIWindow : IOleWindow
     {
+        // IOleWindow's methods come first in the vtable, so they are declared again here.
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        new void GetWindow([ComAliasName("MsHtmlCustomization.wireHWND"), Out]IntPtr phwnd);
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        new void ContextSensitiveHelp([In]int fEnterMode);
         [MethodImpl(MethodImplOptions.InternalCall)]
         void GetBorder([Out] out NativeMethods.RECT lprectBorder);
         /// <summary>

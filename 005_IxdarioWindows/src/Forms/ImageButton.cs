@@ -140,17 +140,19 @@ namespace Ixdario.Windows.Forms
                     {
                         state = 1;
                     }
-                    else
+                    else if (!Focused)
                     {
                         state = 0;
                     }
                 }
                 current = new Bitmap(multiStateImage.Width / 5, multiStateImage.Height);
-                Graphics g = Graphics.FromImage(current);
-                g.DrawImage(multiStateImage,
-                    new Rectangle(0, 0,current.Width,current.Height),
-                    new Rectangle(state*current.Width,0,current.Width,current.Height),                    
-                    GraphicsUnit.Pixel);
+                using (Graphics g = Graphics.FromImage(current))
+                {
+                    g.DrawImage(multiStateImage,
+                        new Rectangle(0, 0,current.Width,current.Height),
+                        new Rectangle(state*current.Width,0,current.Width,current.Height),                    
+                        GraphicsUnit.Pixel);
+                }
             }
             return current;
         }
@@ -162,6 +164,8 @@ namespace Ixdario.Windows.Forms
             {
                 Size = current.Size;
             }
+            if (current != null)
+                current.Dispose();
             base.OnLayout(levent);
         }
         
@@ -177,6 +181,7 @@ namespace Ixdario.Windows.Forms
                 g.DrawImage(image, destRect,
                     0, 0, image.Width, image.Height, 
                     GraphicsUnit.Pixel);                
+                image.Dispose();
             }
             if (overlayImage != null)
             {

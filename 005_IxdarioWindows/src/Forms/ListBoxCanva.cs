@@ -86,7 +86,7 @@ namespace Ixdario.Windows.Forms
                     y += dy;
                 }
 
-                contentBounds.Size = new Size(Width, y);
+                contentBounds.Size = new Size(Width, y - (contentBounds.Y - Y));
 
                 OnContentBoundsChanged(new EventArgs());
 

@@ -183,6 +183,7 @@ namespace Ixdario.Windows.Forms
                 this.state = UploadState.InProgress;
 
                 this.backgroundWorker.DoWork -= this.saveEventHandler;
+                this.backgroundWorker.DoWork -= this.uploadEventHandler;
                 this.backgroundWorker.DoWork += this.uploadEventHandler;
                 this.backgroundWorker.RunWorkerAsync(infos);
 
@@ -247,6 +248,13 @@ namespace Ixdario.Windows.Forms
                     }
                 }
 
+                // An empty file sends one empty chunk, so that it still gets a buffer.
+                if (result == null)
+                {
+                    method.Chunk = new byte[0];
+                    result = method.Invoke(this.serviceProxy);
+                }
+
                 stream.Close();
                 info.BufferUid = result.BufferUid;
                 return true;
@@ -271,6 +279,7 @@ namespace Ixdario.Windows.Forms
                 this.state = UploadState.InProgress;
                 
                 this.backgroundWorker.DoWork -= this.uploadEventHandler;
+                this.backgroundWorker.DoWork -= this.saveEventHandler;
                 this.backgroundWorker.DoWork += this.saveEventHandler;
                 this.backgroundWorker.RunWorkerAsync();
 
@@ -341,6 +350,7 @@ namespace Ixdario.Windows.Forms
                 se.Result = e.Result as UploadResult;
             }
 
+            this.state = se.State;
             OnUploadStateChanged(se);
         }
 

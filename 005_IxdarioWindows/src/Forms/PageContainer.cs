@@ -147,6 +147,13 @@ namespace Ixdario.Windows.Forms
             Invalidate();
         }
 
+        protected override void OnControlRemoved(ControlEventArgs e)
+        {
+            base.OnControlRemoved(e);
+            // The selected page keeps its selection wherever it moved; when it is the one removed, the page now at its index is shown.
+            SelectedIndex = e.Control == selectedPage ? selectedIndex : Controls.IndexOf(selectedPage);
+        }
+
         protected override ControlCollection CreateControlsInstance()
         {
             return new PageContainerControlCollection(this);  

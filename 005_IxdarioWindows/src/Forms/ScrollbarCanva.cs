@@ -227,7 +227,11 @@ namespace Ixdario.Windows.Forms
 
         private void TimerCallback(object state)
         {
-            InternalScroll((int)state);
+            // The timer ticks on a pool thread; the scroll moves canvases, so it runs on the owner's thread.
+            if (Owner != null && Owner.InvokeRequired)
+                Owner.BeginInvoke(new Action<int>(InternalScroll), state);
+            else
+                InternalScroll((int)state);
         }
 
         private void StartTimer(int amount)

@@ -123,11 +123,19 @@ namespace Ixdario.Windows.Forms {
                     return skin;
                 }
 
-                // If there is no skin available, try the base type.
+                // If there is no skin available, try the base type, up to Object.
                 type = type.BaseType;
 
-            } while (type != typeof(Object));
+            } while (type != null);
 
+            // Then the skin registered with no type.
+            SkinKey anyType = new SkinKey(null, key);
+            if (Prototypes.ContainsKey(anyType))
+            {
+                SkinBase skin = Prototypes[anyType].Clone();
+                skin.SetControl(control);
+                return skin;
+            }
 
             // no skin found, return null
             return null;
@@ -204,7 +212,7 @@ namespace Ixdario.Windows.Forms {
                     hash = type.GetHashCode();
 
                 if (key != null)
-                    hash ^= key.GetHashCode();
+                    hash ^= StringComparer.InvariantCultureIgnoreCase.GetHashCode(key);
 
                 return hash;
             }

@@ -400,7 +400,8 @@ namespace Ixdario.Windows.Forms {
 
 			int pos=0;
 			byte c;
-			while ( (c = Marshal.ReadByte(lpsz, pos++) )!=0 ) 
+			// A cleared status comes with id 0 and no text.
+			while ( lpsz != IntPtr.Zero && (c = Marshal.ReadByte(lpsz, pos++) )!=0 ) 
 				t+=(char) c;
 
 			IxdarioContext.TraceInfo( "Capture status callback: {0} ({1})", nID, t);
@@ -420,14 +421,15 @@ namespace Ixdario.Windows.Forms {
 		void CapErrorCallback( IntPtr lwnd, int nID, IntPtr lpsz ) {
 			this.error = nID;
 
-			if (lwnd == this.cHwd)
+			// A cleared error comes with id 0 and no text.
+			if (lwnd == this.cHwd && nID != 0)
 				OnCaptureError( EventArgs.Empty );
 
 			string t="";
 
 			int pos=0;
 			byte c;
-			while ( (c = Marshal.ReadByte(lpsz, pos++) )!=0 ) 
+			while ( lpsz != IntPtr.Zero && (c = Marshal.ReadByte(lpsz, pos++) )!=0 ) 
 				t+=(char) c;
 
 			IxdarioContext.TraceInfo( "Error callback: {0} ({1})", nID, t);

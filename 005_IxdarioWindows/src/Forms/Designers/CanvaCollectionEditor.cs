@@ -58,14 +58,16 @@ namespace Ixdario.Windows.Forms.Designers
                 {
                     form = CreateCollectionForm() as CanvaCollectionEditorForm;
                 }
-                DialogResult result = form.ShowDialog();
+                // The base editor shows the form, once, and gives back the edited value.
+                value = base.EditValue(context, provider, value);
+                DialogResult result = form.DialogResult;
                 if (result == DialogResult.OK)
                 {
                     context.OnComponentChanged();
                 }
                 else { context.OnComponentChanged(); }
             }
-            return base.EditValue(context, provider, value);
+            return value;
         }
         #endregion
 
