@@ -61,12 +61,21 @@ namespace Ixdario.Tests
 				host.EndInit();
 				string sent = null;
 				host.FlashCall += (s, e) => sent = e.Request;
-				Assert.Equal("<string>compute</string>", host.CallFunction("compute", new Arguments()));
+				// Numbers are written with a point under any culture.
+				System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+				try { Assert.Equal("<string>compute</string>", host.CallFunction("compute", new Arguments())); }
+				finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
 				Assert.Equal("<invoke name=\"compute\"><arguments><object>"
 					+ "<property id=\"Yes\"><true /></property><property id=\"No\"><false /></property>"
 					+ "<property id=\"Nothing\"><null /></property><property id=\"Count\"><number>3</number></property>"
-					+ "<property id=\"Ratio\"><number>" + 0.5 + "</number></property><property id=\"Name\"><string>a&lt;b</string></property>"
+					+ "<property id=\"Ratio\"><number>0.5</number></property><property id=\"Name\"><string>a&lt;b</string></property>"
 					+ "</object></arguments></invoke>", sent);
+
+				// An array goes as an array.
+				host.CallFunction("list", new object[] { 1, "x" });
+				Assert.Equal("<invoke name=\"list\"><arguments><array><property id=\"0\"><number>1</number></property>"
+					+ "<property id=\"1\"><string>x</string></property></array></arguments></invoke>", sent);
 
 				host.CallFunction("bare", null);
 				Assert.Equal("<invoke name=\"bare\" />", sent);

@@ -116,7 +116,8 @@ namespace Ixdario.Windows.AxHost
         /// </summary>
         public unsafe void Stop()
         {
-            if (m_pFlashWnd != null)
+            //wireless versions of flash doesn't expose IShockwaveFlash
+            if (m_pFlashWnd != null && m_pFlashWnd->_m_pFlash != null)
             {
                 Module1.FlashStop(m_pFlashWnd->_m_pFlash);
             }
@@ -152,7 +153,10 @@ namespace Ixdario.Windows.AxHost
                     if (request != null)
                     {
                         writer.WriteStartElement("arguments");
-                        this.WriteObject(writer, request);
+                        if (request is object[])
+                            this.WriteArray(writer, (object[])request);
+                        else
+                            this.WriteObject(writer, request);
                         writer.WriteEndElement();
                     }
 
@@ -264,7 +268,8 @@ namespace Ixdario.Windows.AxHost
                         type == typeof(Double) ||
                         type == typeof(Single))
                 {
-                    writer.WriteElementString("number", v.ToString());
+                    // The movie reads numbers with a point, whatever the culture.
+                    writer.WriteElementString("number", Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
                 {
