@@ -142,6 +142,8 @@ namespace Ixdario.Tests
 				DragEventArgs over = new DragEventArgs(new DataObject(typeof(Composite).FullName, dropped), 0, tab.X, tab.Y, DragDropEffects.Move, DragDropEffects.Move);
 				Ui.Raise(tabs, "OnDragOver", over);
 				Assert.Equal(DragDropEffects.None, over.Effect);
+				tabs.ResetTabSize();
+				Assert.NotEqual(Size.Empty, tabs.TabSize);
 			}
 
 			using (Control owner = new Control { Size = new Size(300, 100) })
@@ -153,6 +155,20 @@ namespace Ixdario.Tests
 				Assert.True(canva.SetSelectedTab(1, false));
 				Assert.Equal(1, canva.SelectedTabIndex);
 				Ui.Paint(owner);
+
+				canva.TabSize = new Size(10, 10);
+				canva.ResetTabSize();
+				Assert.Equal(new Size(54, 54), canva.TabSize);
+			}
+
+			// Cleared tabs let go of their drop targets.
+			using (Control owner = new Control { Size = new Size(300, 100) })
+			using (System.ComponentModel.Container container = new System.ComponentModel.Container())
+			{
+				CompositeTabCanva canva = new CompositeTabCanva(container) { Owner = owner, Size = new Size(300, 100) };
+				canva.AddTab(new Set { Uid = Guid.NewGuid() }, null, true);
+				canva.ClearTabs();
+				Assert.Empty((System.Collections.IList)typeof(CompositeTabCanva).GetField("dragDropCanvas", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(canva));
 			}
 		}
 

@@ -44,6 +44,22 @@ namespace Ixdario.Tests
 				Ui.Move(owner, 195, 95);
 				Assert.Equal(Color.Red.ToArgb(), Ui.Paint(owner).GetPixel(105, 15).ToArgb());
 
+				// A hidden canva above takes no hover from the one it covers.
+				root.Children.Add(new MultistateCanva { Location = new Point(100, 10), Size = new Size(10, 10), IconStateImage = Ui.Strip(new Size(10, 10), Five), Visible = false });
+				Ui.Move(owner, 105, 15);
+				Assert.Equal(Color.Lime.ToArgb(), Ui.Paint(owner).GetPixel(105, 15).ToArgb());
+				Ui.Move(owner, 195, 95);
+
+				// A drag that ends releases the canva it started on.
+				Ui.Down(owner, 15, 15);
+				Assert.True(state.Checked);
+				Ui.Raise(owner, "OnQueryContinueDrag", new QueryContinueDragEventArgs(0, false, DragAction.Drop));
+				Assert.False(state.Checked);
+
+				// An animated image canva draws at its own place.
+				root.Children.Add(new ImageAnimateCanva { Location = new Point(150, 50), Size = new Size(10, 10), AnimateImage = Ui.Strip(new Size(10, 10), Color.Blue) });
+				Assert.Equal(Color.Blue.ToArgb(), Ui.Paint(owner).GetPixel(155, 55).ToArgb());
+
 				multi.Enabled = false;
 				Assert.Equal(Color.Gray.ToArgb(), Ui.Paint(owner).GetPixel(105, 15).ToArgb());
 				Ui.Down(owner, 105, 15);
@@ -177,6 +193,11 @@ namespace Ixdario.Tests
 				Ui.Pump(() => false, 200);
 				Assert.Equal(1, ends);
 				Assert.Equal(5, frames);
+
+				// Cleared while the mouse is over a region, the collection takes the next move.
+				Ui.Move(form, 5, 5);
+				regions.Clear();
+				Ui.Move(form, 50, 50);
 
 				// Started again, it plays once more.
 				animation.Start();

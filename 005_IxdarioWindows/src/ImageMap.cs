@@ -45,6 +45,7 @@ namespace Ixdario.Windows
                 if (disposing)
                 {
                     if (image != null) image.Dispose();
+                    image = null;
                 }
             }
 
@@ -70,7 +71,8 @@ namespace Ixdario.Windows
         public int Count { get { return itemsArray.Count; } }
         public string Name { get { return name; } set { name = value; } }
 
-        public virtual Image Image { get { return image; } set { image = value; } }
+        // The splits cut from an old image are cut again from the new one when next read.
+        public virtual Image Image { get { return image; } set { image = value; foreach (Split split in itemsArray) split.Dispose(); } }
 
         public Image this[string key]
         {
@@ -117,6 +119,7 @@ namespace Ixdario.Windows
 
         protected void Clear()
         {
+            foreach (Split split in itemsArray) split.Dispose();
             itemsArray.Clear();
             itemsTable.Clear();
         }
@@ -127,9 +130,9 @@ namespace Ixdario.Windows
 
             lock (this)
             {
-                itemsArray.Add(split);
-                index = itemsArray.Count - 1;
+                index = itemsArray.Count;
                 itemsTable.Add(split.Key, index);
+                itemsArray.Add(split);
             }
         }
 

@@ -415,6 +415,7 @@ namespace Ixdario.Windows.Forms
         owner.MouseDoubleClick -= ownerMouseDoubleClickEvent;
         owner.HandleCreated -= ownerHandleCreatedEvent;
         owner.HandleDestroyed -= ownerHandleDestroyedEvent;
+        owner.QueryContinueDrag -= ownerQueryContinueDragEvent;
       }
     }
 
@@ -430,6 +431,7 @@ namespace Ixdario.Windows.Forms
         owner.MouseDoubleClick += ownerMouseDoubleClickEvent;
         owner.HandleCreated += ownerHandleCreatedEvent;
         owner.HandleDestroyed += ownerHandleDestroyedEvent;
+        owner.QueryContinueDrag += ownerQueryContinueDragEvent;
       }
     }
 
@@ -587,12 +589,13 @@ namespace Ixdario.Windows.Forms
 
         if (clip != Rectangle.Empty)
         {
-          e.Graphics.Clip = new Region(clip);
+          using (Region region = new Region(clip)) e.Graphics.Clip = region;
           e.Graphics.TranslateTransform(clipMe.X, clipMe.Y);
           OnPaint(e);
           e.Graphics.ResetTransform();
           e.Graphics.Clip = lastClip;
         }
+        lastClip.Dispose();
 
         for (Int32 i = 0; i < children.Count; i++) children[i, true].InvokePaint(e);
       }
@@ -634,7 +637,7 @@ namespace Ixdario.Windows.Forms
           }
         }
 
-        if (Contains(e.Location))
+        if (Visible && Contains(e.Location))
         {
           if (!Test(CanvaState.Highligted)) InvokeMouseEnter(e);
 

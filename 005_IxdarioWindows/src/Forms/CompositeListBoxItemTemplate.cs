@@ -109,7 +109,8 @@ namespace Ixdario.Windows.Forms
         [EditorBrowsable(EditorBrowsableState.Never)]
         private bool ShouldSerializeFont()
         {
-            return !this.Font.Equals(DefaultFont);
+            using (Font defaultFont = DefaultFont)
+                return !this.Font.Equals(defaultFont);
         }
 
         private void ResetFont()

@@ -79,8 +79,10 @@ namespace Ixdario.Windows.Forms
             get { return itemTemplate; }
             // A null template is stored without touching layout. A non-null one resizes the items,
             // applies its animation mode and is subscribed to, so that its later Size, Margin and
-            // Animation changes reach the items.
+            // Animation changes reach the items; the one it replaces is unsubscribed.
             set {
+                if (itemTemplate != null)
+                    itemTemplate.PropertyChanged -= new EventHandler<PropertyChangedEventArgs>(itemTemplate_PropertyChanged);
                 itemTemplate = value;
                 if (itemTemplate != null)
                 {

@@ -61,6 +61,9 @@ namespace Ixdario.Windows.Forms
 
 			set
 			{
+				if (itemTemplate != null)
+					itemTemplate.PropertyChanged -= new EventHandler<PropertyChangedEventArgs>(itemTemplate_PropertyChanged);
+
 				itemTemplate = value;
 
 				if (itemTemplate != null)

@@ -112,12 +112,12 @@ namespace Ixdario.Windows.Forms
 
         public void ResetTabPadding()
         {
-            this.tabPadding = Padding.Empty; 
+            this.tabPadding = this.DefaultTabPadding;
         }
 
         public void ResetTabSize()
         {
-            this.tabSize = Size.Empty; 
+            this.tabSize = this.DefaultTabSize;
         }
 
         private Boolean ShouldSerializeTabPadding()
@@ -372,6 +372,9 @@ namespace Ixdario.Windows.Forms
         public void ClearTabs()
         {
             this.tabRegions.Children.Clear();
+            foreach (DragDropCanva dragDropCanva in this.dragDropCanvas)
+                dragDropCanva.Dispose();
+            this.dragDropCanvas.Clear();
             this.selectedTabIndex = -1;
         }
 

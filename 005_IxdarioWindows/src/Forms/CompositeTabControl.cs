@@ -88,7 +88,7 @@ namespace Ixdario.Windows.Forms
 
         #region Public Methods
         public void ResetTabPadding() {
-            this.tabPadding = Padding.Empty;
+            this.tabPadding = this.DefaultTabPadding;
         }
 
         private bool ShouldSerializeTabPadding() {
@@ -96,7 +96,7 @@ namespace Ixdario.Windows.Forms
         }
 
         public void ResetTabSize() {
-            this.tabSize = Size.Empty;
+            this.tabSize = this.DefaultTabSize;
         }
 
         private bool ShouldSerializeTabSize() {

@@ -261,6 +261,7 @@ namespace Ixdario.Windows.Forms
             lock (this.syncObject)
             {
                 innerList.Clear();
+                mouseOverIndex = mouseDownIndex = -1;
 			}
 		}
 
@@ -303,6 +304,7 @@ namespace Ixdario.Windows.Forms
 			lock (this.syncObject)
 			{
 				innerList.RemoveAt(index);
+				mouseOverIndex = mouseDownIndex = -1;
 			}
 		}
 
@@ -311,6 +313,7 @@ namespace Ixdario.Windows.Forms
 			lock (this.syncObject)
 			{
 				innerList.RemoveRange(index, count);
+				mouseOverIndex = mouseDownIndex = -1;
 			}
 		}
 

@@ -47,7 +47,10 @@ namespace Ixdario.Windows.Forms
             set
             {
                 if (animateImage != null)
+                {
+                    ImageAnimator.StopAnimate(animateImage, OnFrameChanged);
                     animateImage.Dispose();
+                }
 
                 animateImage = (value == null) ? null : (Image)value.Clone();
                 this.SetAnimation();
@@ -58,6 +61,8 @@ namespace Ixdario.Windows.Forms
         {
             base.Dispose(disposing);
 
+            if (disposing)
+                this.Animate = false;
             if (AnimateImage != null)
                 this.AnimateImage.Dispose();
         }
@@ -69,7 +74,8 @@ namespace Ixdario.Windows.Forms
             if (this.AnimateImage != null)
             {
                 ImageAnimator.UpdateFrames(AnimateImage);
-                GraphicsUtils.ZoomImage(e.Graphics, AnimateImage, Bounds);
+                // The graphics already stands at this canva's location.
+                GraphicsUtils.ZoomImage(e.Graphics, AnimateImage, new Rectangle(Point.Empty, Size));
             }
         }
         

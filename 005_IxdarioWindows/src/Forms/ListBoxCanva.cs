@@ -13,7 +13,7 @@ namespace Ixdario.Windows.Forms
 
         private Size ChildSize { get { return new Size(Width - childMargin.Horizontal, childHeight); } }
 
-        public int ChildHeight { get { return childHeight; } set { childHeight = value; } }
+        public int ChildHeight { get { return childHeight; } set { childHeight = value; PerformeLayout(); } }
 
         public Padding ChildMargin
         {

@@ -21,7 +21,7 @@ namespace Ixdario.Windows.Forms
                 return this.backgroundImageState.MultiStateImage;
             }
             set {
-                if (this.backgroundImageState.MultiStateImage != null)
+                if (this.backgroundImageState.MultiStateImage != null && this.backgroundImageState.MultiStateImage != value)
                     this.backgroundImageState.MultiStateImage.Dispose();
 
                 this.backgroundImageState.MultiStateImage = value;
@@ -33,7 +33,7 @@ namespace Ixdario.Windows.Forms
                 return this.iconImageState.MultiStateImage;
             }
             set {
-                if (this.iconImageState.MultiStateImage != null)
+                if (this.iconImageState.MultiStateImage != null && this.iconImageState.MultiStateImage != value)
                     this.iconImageState.MultiStateImage.Dispose();
 
                 this.iconImageState.MultiStateImage = value;

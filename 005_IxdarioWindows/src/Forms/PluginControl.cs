@@ -72,6 +72,9 @@ namespace Ixdario.Windows.Forms
             Form f = this.FindForm();
             if (f != null)
             {
+                // A recreated handle subscribes once.
+                f.Deactivate -= OnFormDeactivate;
+                f.Activated -= OnFormActivated;
                 f.Deactivate += OnFormDeactivate;
                 f.Activated += OnFormActivated;
             }

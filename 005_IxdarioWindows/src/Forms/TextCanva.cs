@@ -256,7 +256,8 @@ namespace Ixdario.Windows.Forms
         [EditorBrowsable(EditorBrowsableState.Never)]
         private bool ShouldSerializeFont()
         {
-            return !Font.Equals(DefaultFont);
+            using (Font defaultFont = DefaultFont)
+                return !Font.Equals(defaultFont);
         }
 
         private void ResetFont()

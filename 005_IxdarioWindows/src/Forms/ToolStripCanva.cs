@@ -60,6 +60,8 @@ namespace Ixdario.Windows.Forms
         protected override void OnChildRemoved(CanvaEventArgs e)
         {
             base.OnChildRemoved(e);
+            e.Canva.MouseEnter -= new MouseEventHandler(Child_MouseEnter);
+            e.Canva.MouseLeave -= new MouseEventHandler(Child_MouseLeave);
             CalculateChildrenBounds();
         }
 

@@ -33,6 +33,7 @@ namespace Ixdario.Windows.Forms {
 			}
 			set {
 				member = value;
+				Items.Clear();
 				bool imIxdario;
 				foreach(Member buddy in member.Buddies.Values) {
 
@@ -105,13 +106,15 @@ namespace Ixdario.Windows.Forms {
 
 			Brush fontBrush = new SolidBrush(Color.Black);
 
-			graphics.FillRectangle(new SolidBrush(BackColor), rect);
+			using (Brush backBrush = new SolidBrush(BackColor))
+				graphics.FillRectangle(backBrush, rect);
 
 			IdentityWrapper item = Items[e.Index] as IdentityWrapper;
 
 			if (item.IsIxdario)
 			{
 				selected = false;
+				fontBrush.Dispose();
 				fontBrush = new SolidBrush(Color.Gray);
 
 				graphics.DrawImage(disableImage, new Rectangle(rect.X,rect.Y,15,15));
@@ -129,6 +132,9 @@ namespace Ixdario.Windows.Forms {
 			string itemText = string.Format("{0}({2})({1})",item.Id.FriendlyName, item.Id.Value, item.Id.NetworkType);
 
 			graphics.DrawString(itemText, f, fontBrush, new Point(rect.X+17, rect.Y));
+			fontBrush.Dispose();
+			if (selected)
+				f.Dispose();
 		}
 
 		private void InitializeComponent()

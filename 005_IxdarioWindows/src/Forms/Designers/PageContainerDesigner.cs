@@ -53,6 +53,14 @@ namespace Ixdario.Windows.Forms.Designers
 			}
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			IComponentChangeService svc = disposing ? (IComponentChangeService)GetService(typeof(IComponentChangeService)) : null;
+			if (svc != null)
+				svc.ComponentRemoved -= new ComponentEventHandler(ComponentRemoved);
+			base.Dispose(disposing);
+		}
+
 		protected DesignerVerbCollection verbs;
 
 		/// <summary>
@@ -111,6 +119,11 @@ namespace Ixdario.Windows.Forms.Designers
                 //change default page text
                 page.Text = pageName;
 
+				// Raise SelectedIndex changing events, before the change.
+				RaiseComponentChanging(
+					TypeDescriptor.GetProperties(this.Control)
+					["SelectedIndex"]);
+
 				// Add the page to the owner container.
 				this.PageContainer.Controls.Add(page);
 				
@@ -118,10 +131,6 @@ namespace Ixdario.Windows.Forms.Designers
 				this.PageContainer.SelectedPage =
 					page;
 
-				// Raise SelectedIndex changing events.
-				RaiseComponentChanging(
-					TypeDescriptor.GetProperties(this.Control)
-					["SelectedIndex"]);
 				RaiseComponentChanged(
 					TypeDescriptor.GetProperties(this.Control)
 					["SelectedIndex"],selStart,
@@ -148,16 +157,17 @@ namespace Ixdario.Windows.Forms.Designers
 					// Store the selected page
 					DockedPage tabPage = this.PageContainer.SelectedPage;
 
+					// Fire the SelectedIndex Changing event, before the change
+					RaiseComponentChanging(
+						TypeDescriptor.GetProperties(this.Control)
+						["SelectedIndex"]);
+
 					// Remove the selected page from the Controls collection
 					this.PageContainer.Controls.Remove(tabPage);
 
 					// Destroy the selected page
 					host.DestroyComponent(tabPage);
 
-					// Fire the SelectedIndex Changing event
-					RaiseComponentChanging(
-						TypeDescriptor.GetProperties(this.Control)
-						["SelectedIndex"]);
 					RaiseComponentChanged(
 						TypeDescriptor.GetProperties(this.Control)
 						["SelectedIndex"],selStart,0);
