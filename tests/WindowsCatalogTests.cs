@@ -66,6 +66,7 @@ namespace Ixdario.Tests
 				int count = view.ChildCount;
 				view.InsertChild(0, extra);
 				Assert.Equal(count + 1, view.ChildCount);
+				Assert.Equal("Blue", view.SelectedValue.Title);
 				view.RemoveChild(extra);
 				Assert.Equal(count, view.ChildCount);
 

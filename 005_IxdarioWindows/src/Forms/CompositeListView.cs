@@ -953,6 +953,9 @@ namespace Ixdario.Windows.Forms
             item.MouseDoubleClick += new MouseEventHandler(item_MouseDoubleClick);
 
             this.itemsTableLayout.Children.Insert(index, item);
+            // The selection follows its item.
+            if (index <= this.selectedIndex)
+                this.selectedIndex++;
         }
 
         private int GetIndexAt(Point p)

@@ -893,6 +893,10 @@ namespace Ixdario.Windows.Forms
 
             // add item...
             this.itemsTableLayout.Children.Insert(index, item);
+
+            // the selection follows its item
+            if (index <= selectedIndex)
+                selectedIndex++;
         }
 
         /// <summary>
