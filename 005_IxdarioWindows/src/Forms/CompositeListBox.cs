@@ -193,7 +193,7 @@ namespace Ixdario.Windows.Forms
 
             this.scrollBarCanva.Bounds = new Rectangle(clientRectangle.Right - this.scrollBarCanva.Width - 1, clientRectangle.Top + 1, this.scrollBarCanva.Width, clientRectangle.Height - 2);
 
-            // As InitializeListBoxItems does, the scrollbar shows only when the items overflow, beside the list.
+            // The scrollbar shows only when the items overflow, beside the list.
             this.scrollBarCanva.Visible = this.listBoxCanva.ContentBounds.Height > this.listBoxCanva.Height;
             if (this.scrollBarCanva.Visible)
                 this.listBoxCanva.Width -= this.scrollBarCanva.Width;
@@ -215,21 +215,7 @@ namespace Ixdario.Windows.Forms
                 }
             }
 
-            Rectangle rectangle = GetClientBounds();
-            listBoxCanva.Bounds = rectangle;
-            if (this.listBoxCanva.ContentBounds.Height > this.listBoxCanva.Height)
-            {
-                this.listBoxCanva.Width -= this.scrollBarCanva.Width;
-                this.scrollBarCanva.Height = rectangle.Height - 2;
-                this.scrollBarCanva.Visible = true;
-            }
-            else
-            {
-                this.scrollBarCanva.Visible = false;
-            }
-
-            this.scrollBarCanva.ContentBounds = this.listBoxCanva.ContentBounds;
-            this.scrollBarCanva.DisplayBounds = this.listBoxCanva.Bounds;
+            InitializeCanvasBounds();
 
             listBoxCanva.ResumeLayout();
         }

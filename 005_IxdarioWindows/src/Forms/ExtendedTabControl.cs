@@ -197,7 +197,7 @@ namespace Ixdario.Windows.Forms
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
-            tabs.Bounds = new Rectangle(0, 0, Width, headerHeight);
+            CalculateTabBounds();
         }
 
         /// <summary>

@@ -123,19 +123,12 @@ namespace Ixdario.Windows.Forms {
                     return skin;
                 }
 
-                // If there is no skin available, try the base type, up to Object.
+                // If there is no skin available, try the base type, up to Object, and last the
+                // skins registered with no type.
+                if (type == null) break;
                 type = type.BaseType;
 
-            } while (type != null);
-
-            // Then the skin registered with no type.
-            SkinKey anyType = new SkinKey(null, key);
-            if (Prototypes.ContainsKey(anyType))
-            {
-                SkinBase skin = Prototypes[anyType].Clone();
-                skin.SetControl(control);
-                return skin;
-            }
+            } while (true);
 
             // no skin found, return null
             return null;
