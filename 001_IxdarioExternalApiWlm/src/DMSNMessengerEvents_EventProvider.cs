@@ -59,8 +59,7 @@ namespace Ixdario.ExternalApi.Wlm
 
             // This is assigned only after the lookup succeeds. From here on, a non-null
             // m_ConnectionPoint is the sign every add accessor checks to skip Init.
-            m_ConnectionPoint =
-                (IConnectionPoint)tmpConnectionPoint;
+            m_ConnectionPoint = tmpConnectionPoint;
 
             // A new list is created each time Init runs, because the remove that releases the
             // connection point also sets the list to null.

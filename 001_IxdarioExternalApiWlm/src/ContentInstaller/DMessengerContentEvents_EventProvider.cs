@@ -35,7 +35,7 @@ namespace Ixdario.ExternalApi.Wlm.ContentInstaller {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pICP = null;
             System.Guid tmpGuid = new System.Guid(new byte[] { 56, 30, 160, 81, 5, 117, 27, 64, 171, 201, 244, 96, 225, 73, 151, 40 });
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out pICP);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pICP));
+            this.m_ConnectionPoint = pICP;
             this.m_aEventSinkHelpers = new ArrayList();
         }
         

@@ -7,7 +7,7 @@ namespace Ixdario.ExternalApi.Wlm.ContentInstaller;
 [ComImport]
 [Guid("83B2A407-22B9-4842-97C6-DE30EC6DAC3E")]
 [DefaultMember("InstallContent")]
-[TypeLibType(4160)]
+[TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
 public interface IMessengerContent {
     [MethodImpl(MethodImplOptions.InternalCall)]
     [DispId(0)]

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 namespace Ixdario.ExternalApi.Wlm.ContentInstaller;
 
 [ComImport]
-[TypeLibType(4160)]
+[TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
 [DefaultMember("InstallContent")]
 [Guid("647C4DDA-B572-4EEF-871A-7ED254E680F7")]
 public interface IMessengerContent2 : IMessengerContent {

@@ -7,7 +7,7 @@ namespace Ixdario.ExternalApi.Wlm.ContentInstaller;
 [ComImport]
 [DefaultMember("InstallContent")]
 [Guid("DE72ACCE-9D1D-4484-8A5E-5C5B517153CC")]
-[TypeLibType(4160)]
+[TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
 public interface IMessengerContent3 : IMessengerContent2 {
     [MethodImpl(MethodImplOptions.InternalCall)]
     [DispId(0)]

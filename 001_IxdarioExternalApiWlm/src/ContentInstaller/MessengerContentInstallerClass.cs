@@ -8,7 +8,7 @@ namespace Ixdario.ExternalApi.Wlm.ContentInstaller;
 [Guid("F06608C7-1874-4EEA-B3B2-DF99EBB144B8")]
 [DefaultMember("InstallContent")]
 [ComSourceInterfaces("Ixdario.ExternalApi.Wlm.ContentInstaller.DMessengerContentEvents\0")]
-[TypeLibType(2)]
+[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 [ClassInterface(ClassInterfaceType.None)]
 public class MessengerContentInstallerClass : IMessengerContent2, MessengerContentInstaller, DMessengerContentEvents_Event {
     [MethodImpl(MethodImplOptions.InternalCall)]
