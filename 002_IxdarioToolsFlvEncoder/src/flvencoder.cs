@@ -406,7 +406,7 @@ namespace Ixdario.Tools.FlvEncoder {
         protected void Dispose(bool disposeAll) {
 
             if (tve != null)
-                ((Component)tve).Dispose();
+                tve.Dispose();
         }
 
     }

@@ -98,27 +98,27 @@ namespace Ixdario.Tools.FlvEncoder {
             string _beginMs = string.Empty;
             string _endMs = string.Empty;
 
-            foreach (string _a in args) {
+            foreach (string _argument in args) {
 
                 #region Options
 
-                if (_a.StartsWith("/")) { 
+                if (_argument.StartsWith("/")) { 
                   
                     #region /<param>:<value>
 
-                    if (_a.Contains(":")) {    
+                    if (_argument.Contains(":")) {    
                    
-                        int _index = _a.IndexOf(':');
-                        if (_index < _a.Length - 1) {
+                        int _index = _argument.IndexOf(':');
+                        if (_index < _argument.Length - 1) {
 
-                            string _arg = _a.Substring(0, _index = _index + 1);
-                            string _value = _a.Substring(_index, _a.Length - _index);
+                            string _option = _argument.Substring(0, _index = _index + 1);
+                            string _value = _argument.Substring(_index, _argument.Length - _index);
 
-                            if (string.IsNullOrEmpty(_arg) || string.IsNullOrEmpty(_value)) {
-                                TraceWrongArgument(_a);
+                            if (string.IsNullOrEmpty(_option) || string.IsNullOrEmpty(_value)) {
+                                TraceWrongArgument(_argument);
                             }
 
-                            switch (_arg) {
+                            switch (_option) {
 
                                 #region /source:
 
@@ -164,13 +164,13 @@ namespace Ixdario.Tools.FlvEncoder {
 
                                 default:
 
-                                    TraceWrongArgument(_a);
+                                    TraceWrongArgument(_argument);
                                     return false;
                             }
 
                         } else {
 
-                            TraceWrongArgument(_a);
+                            TraceWrongArgument(_argument);
                             return false;
                         }
 
@@ -178,14 +178,14 @@ namespace Ixdario.Tools.FlvEncoder {
 
                     #region /async
 
-                    } else if (_a == ASYNC) {
+                    } else if (_argument == ASYNC) {
 
                         isAsynchrone = true;
                         continue;
 
                     } else {
 
-                        TraceWrongArgument(_a);
+                        TraceWrongArgument(_argument);
                         return false;
                     }
 
@@ -195,7 +195,7 @@ namespace Ixdario.Tools.FlvEncoder {
                
                 } else {
 
-                    TraceWrongArgument(_a);
+                    TraceWrongArgument(_argument);
                     return false;
                 }
             }
