@@ -41,11 +41,11 @@ namespace Ixdario.Booster
 
 			IxdarioContext.Instance.CheckCulture();
 
-			bool initIg = false;
-			while (!initIg)
+			bool initialized = false;
+			while (!initialized)
 			{
-				initIg = IxdarioContext.Instance.Initialize();
-				if (initIg && !IxdarioContext.Instance.Cancel)
+				initialized = IxdarioContext.Instance.Initialize();
+				if (initialized && !IxdarioContext.Instance.Cancel)
 				{
 					IxdarioContext.Instance.MainForm = new MainForm();
 					try
@@ -59,7 +59,7 @@ namespace Ixdario.Booster
 				}
 
 				// This sleep also runs after a successful run or a Cancel; the loop then ends
-				// because initIg is true.
+				// because initialized is true.
 				Thread.Sleep(5000);
 			}
 		}
