@@ -66,7 +66,7 @@ namespace Ixdario.Business
         {
             get
             {
-                for (int counter = -1; counter++ < Count - 1;)
+                for (int counter = 0; counter < Count; counter++)
                 {
                     var result = this[counter];
 
@@ -80,7 +80,7 @@ namespace Ixdario.Business
         {
             get
             {
-                for (int counter = -1; counter++ < Count - 1;)
+                for (int counter = 0; counter < Count; counter++)
                 {
                     var result = this[counter];
 

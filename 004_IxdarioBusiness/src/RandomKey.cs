@@ -28,20 +28,18 @@ namespace Ixdario.Business
       }
 
       byte[] time = BitConverter.GetBytes(DateTime.Now.Ticks);
-      byte[] objB = guid.ToByteArray();
+      byte[] guidBytes = guid.ToByteArray();
 
       int curTime = 0;
       int curId = 0;
       char[] key = new char[length];
       int castError = 0;
-      byte tempB;
 
       for (int i = 0; i < length; i++)
       {
         // The tick bytes are read once and repeat every 8 characters. For example, 0x35 XOR 0x06
         // is 0x33, the digit '3', so it is kept.
-        tempB = (byte)(time[curTime++] ^ objB[curId++]);
-        key[i] = Convert.ToChar(tempB);
+        key[i] = Convert.ToChar((byte)(time[curTime++] ^ guidBytes[curId++]));
 
         // IsLetterOrDigit also passes Latin-1 letters. A rejected byte makes i step back and retry
         // with the next pair of bytes, and after 101 rejections in a row the slot gets 'Z'.
@@ -66,7 +64,7 @@ namespace Ixdario.Business
           curTime = 0;
         }
 
-        if (curId >= objB.Length)
+        if (curId >= guidBytes.Length)
         {
           // Once all 16 Guid bytes are used, reading restarts at a random index from 0 to 14.
           curId = new Random().Next(0, 15);

@@ -60,7 +60,7 @@ namespace Ixdario.Business.Conversation
 		}
 
 		[XmlElement("Text")]
-		public CDATA cText
+		public CDATA CDataText
 		{
 			get { return new CDATA(text); }
 			set { text = value == null ? null : value.Text; }

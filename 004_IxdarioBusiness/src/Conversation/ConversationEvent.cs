@@ -13,8 +13,8 @@ namespace Ixdario.Business.Conversation
 		[XmlElement("FriendlyName")]
 		public CDATA Body
 		{
-			get { return friendlyName.cText; }
-			set { friendlyName.cText = value; }
+			get { return friendlyName.CDataText; }
+			set { friendlyName.CDataText = value; }
 		}
 
 		[XmlIgnore]

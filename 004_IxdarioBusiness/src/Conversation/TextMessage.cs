@@ -21,8 +21,8 @@ namespace Ixdario.Business.Conversation
 		[XmlElement("Body")]
 		public CDATA Text
 		{
-			get { return body.cText; }
-			set { body.cText = value; }
+			get { return body.CDataText; }
+			set { body.CDataText = value; }
 		}
 
 		public TextMessage() : base()

@@ -39,7 +39,7 @@ namespace Ixdario.Business.MessengerContent
         set { displayName = value; }
     }
 
-    public string KeysSquence
+    public string KeySequence
     {
         get { return keySequence; }
         set

@@ -66,7 +66,7 @@ namespace Ixdario.Business.Services {
         public object Invoke(Ixdario.Business.Services.Methods.ServiceMethod method) {
             object[] results = this.Invoke("Invoke", new object[] {
                         method});
-            return ((object)(results[0]));
+            return results[0];
         }
 
         public void InvokeAsync(Ixdario.Business.Services.Methods.ServiceMethod method) {
