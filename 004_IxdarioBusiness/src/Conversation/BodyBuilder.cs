@@ -28,8 +28,7 @@ namespace Ixdario.Business.Conversation
             {
                 string bodyKey = HttpUtility.UrlDecode(emovidMatch.Groups["Value"].Value);
 
-                EmovidEvent emovidEvent = null;
-                emovidEvent = new EmovidEvent();
+                EmovidEvent emovidEvent = new EmovidEvent();
                 emovidEvent.Key = bodyKey;
                 return emovidEvent;
             }
