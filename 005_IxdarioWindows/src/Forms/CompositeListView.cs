@@ -338,7 +338,7 @@ namespace Ixdario.Windows.Forms
             this.ResetEmptyImage();
 
             this.maxLength = 0;
-            this.selectedIndex = -1;
+            this.selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
 
             // Sizes from the current Width and Height; OnResize repeats this.
             this.InitializeBounds();
@@ -799,7 +799,7 @@ namespace Ixdario.Windows.Forms
         public void ClearChildren()
         {
             this.itemsTableLayout.Children.Clear();
-            this.selectedIndex = -1;
+            this.selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
         }
 
         public void InsertChild(int index, Composite c)
@@ -895,7 +895,7 @@ namespace Ixdario.Windows.Forms
 
                 // Set on the field, so no SelectedIndexChanged is raised. The scroll position
                 // returns to the top of the new list.
-                this.selectedIndex = -1;
+                this.selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
                 this.scrollbar.ResetScroll();
 
                 this.InitializeItemBounds(displayRectangle);
@@ -914,7 +914,7 @@ namespace Ixdario.Windows.Forms
                 if (index < this.selectedIndex)
                     this.selectedIndex--;
                 else if (index == this.selectedIndex)
-                    this.selectedIndex = -1;
+                    this.selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
                 if (invalidate)
                 {
                     this.InitializeItemBounds(displayRectangle);
@@ -927,7 +927,7 @@ namespace Ixdario.Windows.Forms
         {
             this.itemsTableLayout.Children.RemoveRange(index, count);
             if (this.selectedIndex >= index)
-                this.selectedIndex = -1;
+                this.selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
         }
 
         private void AddChildItem(Composite c)

@@ -914,7 +914,7 @@ namespace Ixdario.Windows.Forms
                 if (index < selectedIndex)
                     selectedIndex--;
                 else if (index == selectedIndex)
-                    selectedIndex = -1;
+                    selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
 
                 if (invalidate)
                 {
@@ -933,7 +933,7 @@ namespace Ixdario.Windows.Forms
         {
             itemsTableLayout.Children.RemoveRange(index, count);
             if (selectedIndex >= index)
-                selectedIndex = -1;
+                selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
         }
 
         /// <summary>
@@ -1041,7 +1041,7 @@ namespace Ixdario.Windows.Forms
         public void ClearChildren()
         {
             itemsTableLayout.Children.Clear();
-            selectedIndex = -1;
+            selectedIndex = DEFAULT_VALUE_SELECTED_INDEX;
         }
 
 		/// <summary>
