@@ -107,9 +107,8 @@ namespace Ixdario.Windows.Forms
         private Direction titleDirection;
         private Size iconSize;
         private bool disableUserClosing = false;
-        private ToolStripCanva stateButtonsToolStrip;
         private ToolTip stateButtonsToolTip;
-        private ToolStripCanva stateButtonsToolStrip2;
+        private ToolStripCanva stateButtonsToolStrip;
         #endregion
 
         #region Public Properties
@@ -119,7 +118,7 @@ namespace Ixdario.Windows.Forms
         }
 
         public ToolStripCanva StateButtons {
-            get { return this.stateButtonsToolStrip2; }
+            get { return this.stateButtonsToolStrip; }
         }
 
         public bool DisableUserClosing {
@@ -173,8 +172,7 @@ namespace Ixdario.Windows.Forms
         protected override CreateParams CreateParams {
             [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
             get {
-                CreateParams cp = base.CreateParams;
-                return cp;
+                return base.CreateParams;
             }
         }
 
@@ -352,7 +350,7 @@ namespace Ixdario.Windows.Forms
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
             this.stateButtonsToolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.stateButtonsToolStrip2 = new ToolStripCanva(this.components);
+            this.stateButtonsToolStrip = new ToolStripCanva(this.components);
             this.SuspendLayout();
             // 
             // tooltip
@@ -362,21 +360,21 @@ namespace Ixdario.Windows.Forms
             this.stateButtonsToolTip.ReshowDelay = 0;
             this.stateButtonsToolTip.UseAnimation = false;
             // 
-            // stateButtonsToolStrip2
+            // stateButtonsToolStrip
             // 
-            this.stateButtonsToolStrip2.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.stateButtonsToolStrip2.Checked = false;
-            this.stateButtonsToolStrip2.Enabled = true;
-            this.stateButtonsToolStrip2.Interspace = 0;
-            this.stateButtonsToolStrip2.Key = null;
-            this.stateButtonsToolStrip2.Location = new System.Drawing.Point(200, 0);
-            this.stateButtonsToolStrip2.Orientation = Orientation.Horizontal;
-            this.stateButtonsToolStrip2.Owner = this;
-            this.stateButtonsToolStrip2.Size = new System.Drawing.Size(20, 20);
-            this.stateButtonsToolStrip2.Tag = null;
-            this.stateButtonsToolStrip2.ToolTip = this.stateButtonsToolTip;
-            this.stateButtonsToolStrip2.ToolTipText = null;
-            this.stateButtonsToolStrip2.Visible = true;
+            this.stateButtonsToolStrip.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.stateButtonsToolStrip.Checked = false;
+            this.stateButtonsToolStrip.Enabled = true;
+            this.stateButtonsToolStrip.Interspace = 0;
+            this.stateButtonsToolStrip.Key = null;
+            this.stateButtonsToolStrip.Location = new System.Drawing.Point(200, 0);
+            this.stateButtonsToolStrip.Orientation = Orientation.Horizontal;
+            this.stateButtonsToolStrip.Owner = this;
+            this.stateButtonsToolStrip.Size = new System.Drawing.Size(20, 20);
+            this.stateButtonsToolStrip.Tag = null;
+            this.stateButtonsToolStrip.ToolTip = this.stateButtonsToolTip;
+            this.stateButtonsToolStrip.ToolTipText = null;
+            this.stateButtonsToolStrip.Visible = true;
             // 
             // Form
             // 
