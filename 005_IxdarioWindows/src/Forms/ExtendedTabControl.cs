@@ -100,8 +100,7 @@ namespace Ixdario.Windows.Forms
         {
             get
             {
-                Rectangle result = new Rectangle(borderWidth, headerHeight + borderWidth, Width - 2 * borderWidth, Height - (2 * borderWidth + headerHeight));
-                return result;
+                return new Rectangle(borderWidth, headerHeight + borderWidth, Width - 2 * borderWidth, Height - (2 * borderWidth + headerHeight));
             }
         }
 

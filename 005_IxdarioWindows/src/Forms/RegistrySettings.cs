@@ -63,12 +63,12 @@ namespace Ixdario.Windows.Forms
         {
             get
             {
-                object lcidStr = GetKey(CurrentCultureEntry, null);
-                if (lcidStr != null)
+                object lcid = GetKey(CurrentCultureEntry, null);
+                if (lcid != null)
                 {
                     try
                     {
-                        return new CultureInfo((int) lcidStr);
+                        return new CultureInfo((int) lcid);
                     }
                     catch
                     {
@@ -225,8 +225,7 @@ namespace Ixdario.Windows.Forms
 
         private static void SetKey(string entry, string key, object value)
         {
-            RegistryKey subKey = null;            
-            subKey = Registry.CurrentUser.CreateSubKey(entry);
+            RegistryKey subKey = Registry.CurrentUser.CreateSubKey(entry);
                         
             try
             {
@@ -241,8 +240,7 @@ namespace Ixdario.Windows.Forms
 
         private static void DeleteKey(string entry, string key)
         {
-            RegistryKey subKey = null;
-            subKey = Registry.CurrentUser.OpenSubKey(entry, true);
+            RegistryKey subKey = Registry.CurrentUser.OpenSubKey(entry, true);
 
             try
             {

@@ -294,12 +294,12 @@ namespace Ixdario.Windows.Forms
 
         private int ConvertFrom(int value)
         {
-            return (int)(((float)value * (float)slideArea.Height) / (float)contentBounds.Height);
+            return (int)((float)value * slideArea.Height / contentBounds.Height);
         }
 
         private int ConvertTo(int value)
         {
-            return (int)(((float)value * (float)contentBounds.Height) / (float)slideArea.Height);
+            return (int)((float)value * contentBounds.Height / slideArea.Height);
         }
 
         #endregion

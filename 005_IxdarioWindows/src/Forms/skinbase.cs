@@ -157,8 +157,7 @@ namespace Ixdario.Windows.Forms {
         /// <returns>A new instance of the type of <c>this</c>.</returns>
         protected virtual SkinBase Clone()
         {
-            SkinBase clone = (SkinBase)Activator.CreateInstance(this.GetType());
-            return clone;
+            return (SkinBase)Activator.CreateInstance(this.GetType());
         }
         #endregion
 
