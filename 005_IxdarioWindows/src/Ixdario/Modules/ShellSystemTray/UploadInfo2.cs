@@ -1,6 +1,0 @@
-using Ixdario.Windows.Forms;
-using Ixdario.Business;
-
-namespace Ixdario.Modules.ShellSystemTray
-{
-}
