@@ -40,10 +40,10 @@ namespace Ixdario.Windows.Forms {
 					imIxdario = IsItemIxdarioized(buddy);
 					foreach(Identity id in buddy.Identities.AllIdentities) {
 						if (id.NetworkType == NetworkType.MSN || id.NetworkType == NetworkType.Yahoo) {
-							IdentityWrapper temp = new IdentityWrapper();
-							temp.Id = id;
-							temp.IsIxdario = imIxdario;
-							Items.Add(temp);
+							IdentityWrapper wrapper = new IdentityWrapper();
+							wrapper.Id = id;
+							wrapper.IsIxdario = imIxdario;
+							Items.Add(wrapper);
 						}
 					}
 				}

@@ -443,7 +443,7 @@ namespace Ixdario.Windows.Forms {
 			WebcamCaptureBox.capFileSaveAs(cHwd, filename);
 		}
 
-		public void ShowideoSourceDialog() {
+		public void ShowVideoSourceDialog() {
 			WebcamCaptureBox.capDlgVideoSource(cHwd);
 		}
 
