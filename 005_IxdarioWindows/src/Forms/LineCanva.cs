@@ -72,24 +72,24 @@ namespace Ixdario.Windows.Forms
             Point from;
             Point to;
             int offset = 0;
-            float effectiveLenth;
+            float effectiveLength;
 
             if(this.LineDirection == Windows.Forms.Direction.Vertical)
             {
-                effectiveLenth = this.Width;
+                effectiveLength = this.Width;
             }
             else
             {
-                effectiveLenth = this.Height;
+                effectiveLength = this.Height;
             }
 
             if(this.LinePosition == LineCanvaPosition.Center)
             {
-                offset = (int)((effectiveLenth / 2F) - (this.LinesColors.Count / 2F));
+                offset = (int)((effectiveLength / 2F) - (this.LinesColors.Count / 2F));
             }
             else if(this.LinePosition == LineCanvaPosition.BottomOrRight)
             {
-                offset = (int)(effectiveLenth) - this.LinesColors.Count;
+                offset = (int)(effectiveLength) - this.LinesColors.Count;
             }
 
             foreach(Color color in linesColors)
