@@ -30,11 +30,9 @@ namespace Ixdario.Windows.AxHost
         /// Raises the FlashCall event.
         /// </summary>
         [SpecialName]
-        protected void raise_FlashCall(object value0, FlashCallEventArgs value1)
+        protected void raise_FlashCall(object sender, FlashCallEventArgs e)
         {
-            EventHandler<FlashCallEventArgs> eh = null;
-            eh = FlashCall;
-            eh?.Invoke(value0, value1);
+            FlashCall?.Invoke(sender, e);
         }
         /// <summary>
         /// Raised when the ready state of the movie has changed.
@@ -45,11 +43,9 @@ namespace Ixdario.Windows.AxHost
         /// Raises the ReadyStateChange event.
         /// </summary>
         [SpecialName]
-        protected void raise_ReadyStateChange(object value0, ReadyStateChangeEventArgs value1)
+        protected void raise_ReadyStateChange(object sender, ReadyStateChangeEventArgs e)
         {
-            EventHandler<ReadyStateChangeEventArgs> eh = null;
-            eh = ReadyStateChange;
-            eh?.Invoke(value0, value1);
+            ReadyStateChange?.Invoke(sender, e);
         }
 
         /// <summary>
@@ -61,11 +57,9 @@ namespace Ixdario.Windows.AxHost
         /// Raises the Progress event.
         /// </summary>
         [SpecialName]
-        protected void raise_Progress(object value0, ProgressEventArgs value1)
+        protected void raise_Progress(object sender, ProgressEventArgs e)
         {
-            EventHandler<ProgressEventArgs> eh = null;
-            eh = Progress;
-            eh?.Invoke(value0, value1);
+            Progress?.Invoke(sender, e);
         }
 
         /// <summary>
@@ -77,11 +71,9 @@ namespace Ixdario.Windows.AxHost
         /// Raises the FsCommand event.
         /// </summary>
         [SpecialName]
-        protected void raise_FsCommand(object value0, FsCommandEventArgs value1)
+        protected void raise_FsCommand(object sender, FsCommandEventArgs e)
         {
-            EventHandler<FsCommandEventArgs> eh = null;
-            eh = FsCommand;
-            eh?.Invoke(value0, value1);
+            FsCommand?.Invoke(sender, e);
         }
 
         /// <summary>
@@ -131,7 +123,6 @@ namespace Ixdario.Windows.AxHost
         /// <returns>Return value.</returns>
         public unsafe string CallFunction(string functionName, object request)
         {
-            XmlWriterSettings settings = null;
             StringWriter stringWriter = null;
             XmlWriter writer = null;
 
@@ -140,7 +131,7 @@ namespace Ixdario.Windows.AxHost
                 //wireless versions
                 if (m_pFlashWnd->_m_pFlash != null)
                 {
-                    settings = new XmlWriterSettings();
+                    XmlWriterSettings settings = new XmlWriterSettings();
                     settings.OmitXmlDeclaration = true;
                     settings.Indent = false;
 
@@ -237,8 +228,6 @@ namespace Ixdario.Windows.AxHost
 
         private void WriteValue(XmlWriter writer, object v)
         {
-            Type type = null;
-
             if (v == null)
             {
                 writer.WriteStartElement("null");
@@ -246,7 +235,7 @@ namespace Ixdario.Windows.AxHost
             }
             else
             {
-                type = v.GetType();
+                Type type = v.GetType();
 
                 if (type == typeof(Boolean))
                 {
@@ -280,21 +269,14 @@ namespace Ixdario.Windows.AxHost
 
         private void WriteObject(XmlWriter writer, object o)
         {
-            int i;
-            FieldInfo[] fields = null;
-            string name = null;
-            object value = null;
-            Type type = null;
-
-            type = o.GetType();
-            fields = type.GetFields();
+            FieldInfo[] fields = o.GetType().GetFields();
 
             writer.WriteStartElement("object");
 
-            for (i = 0; i < fields.Length; i++)
+            for (int i = 0; i < fields.Length; i++)
             {
-                name = fields[i].Name;
-                value = fields[i].GetValue(o);
+                string name = fields[i].Name;
+                object value = fields[i].GetValue(o);
 
                 writer.WriteStartElement("property");
                 writer.WriteAttributeString("id", name);
